@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+public class CollisionSoundEmitter : MonoBehaviour
+{
+    public AudioClip[] clips;
+
+    void Start ()
+    {
+		
+	}
+	
+	void Update ()
+    {
+		
+	}
+
+    void OnCollisionEnter()
+    {
+        // The one-second check skips impacts from objects settling when the level loads.
+        if (UserSettings.SoundVolume > 0 && Time.timeSinceLevelLoad > 1.0f)
+        {
+            SoundManager.PlayClip(clips[UnityEngine.Random.Range(0, clips.Length)], transform.position, 1, volumeMulti: 500);
+        }
+        
+    }
+}
