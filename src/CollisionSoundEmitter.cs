@@ -18,9 +18,9 @@ public class CollisionSoundEmitter : MonoBehaviour
     void OnCollisionEnter()
     {
         // The one-second check skips impacts from objects settling when the level loads.
-        if (UserSettings.SoundVolume > 0 && Time.timeSinceLevelLoad > 1.0f)
+        if (GlobalSettings.SoundVolume > 0 && Time.timeSinceLevelLoad > 1.0f)
         {
-            SoundManager.PlayClip(clips[UnityEngine.Random.Range(0, clips.Length)], transform.position, 1, volumeMulti: 500);
+            SoundManager.PlayClip(clips[UnityEngine.Random.Range(0, clips.Length)], transform.position, 1, maxRadius: 500);
         }
         
     }

@@ -72,11 +72,16 @@ public class GlobalSettings : MonoBehaviour
         // Set before the volume setters run so they write into this object's settings rather than
         // creating another instance.
         Instanse = this;
-        // Values from the settings asset are used only when nothing has been saved yet.
-        SoundVolume = PlayerPrefsHelper.GetFloat("SoundVolume", glSettings.SoundVolume);
-        MusicVolume = PlayerPrefsHelper.GetFloat("MusicVolume", glSettings.MusicVolume);
+        ReadPrefs();
+        weaponsId = glSettings.WeaponChoosedArrayId;
         DontDestroyOnLoad(gameObject);
         Inited = true;
+    }
+    public static void ReadPrefs()
+    {
+        // Values from the settings asset are used only when nothing has been saved yet.
+        SoundVolume = PlayerPrefsHelper.GetFloat("SoundVolume", Instanse.glSettings.SoundVolume);
+        MusicVolume = PlayerPrefsHelper.GetFloat("MusicVolume", Instanse.glSettings.MusicVolume);
     }
     void Awake()
     {

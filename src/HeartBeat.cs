@@ -47,7 +47,7 @@ public class HeartBeat : MonoBehaviour
             // Volume is reapplied each frame so changes to the sound setting take effect at once.
             for (int i = 0; i < beats.Length; i++)
             {
-                beats[i].volume = defaultVolumes[i] * UserSettings.SoundVolume;
+                beats[i].volume = defaultVolumes[i] * GlobalSettings.SoundVolume;
                 if (beats[i] == currentBeat)
                 {
 

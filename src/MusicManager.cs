@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Loops one clip and keeps its volume and mute state in step with UserSettings.
+/// Loops one clip and keeps its volume and mute state in step with GlobalSettings.
 /// </summary>
 public class MusicManager : MonoBehaviour {
 
@@ -24,7 +24,7 @@ public class MusicManager : MonoBehaviour {
 	}
 	
 	void UpdateSource() {
-		source.volume = UserSettings.MusicVolume;
-		source.mute = !UserSettings.MusicEnabled;
+		source.volume = GlobalSettings.MusicVolume;
+		source.mute = !GlobalSettings.MusicEnabled;
 	}
 }

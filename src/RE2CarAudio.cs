@@ -46,12 +46,12 @@ public class RE2CarAudio : MonoBehaviour {
 
     void OnEnter()
     {
-        SoundManager.PlayClip(doorClosed, transform.position, vol: 0.9f, max: 500);
+        SoundManager.PlayClip(doorClosed, transform.position, volume: 0.9f, maxRadius: 500);
     }
 
     void OnExit()
     {
-        SoundManager.PlayClip(doorClosed, transform.position, vol: 0.9f, max: 500);
+        SoundManager.PlayClip(doorClosed, transform.position, volume: 0.9f, maxRadius: 500);
     }
 
     void MotorLoop(float motorSpeed, float maxMotorSpeed)
@@ -59,7 +59,7 @@ public class RE2CarAudio : MonoBehaviour {
         // The looping source is made lazily and parented to the car so it follows it.
         if (!motorSource)
         {
-            motorSource = SoundManager.MakeAudioSource(motorLoop, transform.position, max: 500);
+            motorSource = SoundManager.MakeAudioSource(motorLoop, transform.position, maxRadius: 500);
             motorSource.loop = true;
             motorSource.transform.parent = transform;
         }

@@ -6,7 +6,7 @@ public class RE2GameManager : Singleton<RE2GameManager>
 {
     public RE2Element[] Elements;
 
-    public RE2BalanceSheet expSheet;
+    public RE2ExperienceBalanceSheet expSheet;
 
     // Preferences
 

@@ -97,7 +97,7 @@ public class RE2TVCampaing : MonoBehaviour
         }
 
         // Levels past unlockedLevel show the locked message instead of play.
-        if (i > Singleton<RE2LevelManager>.instance.unlockedLevel)
+        if (i > Singleton<RE2LevelManager>.Instance.unlockedLevel)
         {
             comingSoon.SetActive(true);
             playButton.SetActive(false);

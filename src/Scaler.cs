@@ -30,7 +30,7 @@ public class Scaler : MonoBehaviour
         if(!text) { Debug.LogError( "Scaler ["+name+"] failed. no text found." ); return; }
         if( ArenaController.Instance )
         {        
-            if( GUICTRL.Instance.game.State == TypeController.GameController.GameState.Story )
+            if( GUICTRL.Instance.game.State == GUIGame.GameStates.Normal )
                 text.enabled = true;
             else text.enabled = false;
         }

@@ -18,7 +18,7 @@ public class SoundManager : MonoBehaviour {
 		/// </summary>
 		public void PlayRandom(){
 			if(clips.Length > 0){
-				source.volume = defaultVolume * UserSettings.SoundVolume;
+				source.volume = defaultVolume * GlobalSettings.SoundVolume;
 				source.clip = clips[ Random.Range(0, clips.Length)];
 				source.Play();
 			}
@@ -32,7 +32,7 @@ public class SoundManager : MonoBehaviour {
 		// Setting Instance and reading prefs here, not in Start, lets other scripts rely on both
 		// from their Start.
 		Instance = this;
-		UserSettings.ReadPrefs();
+		GlobalSettings.ReadPrefs();
 	}
 	
 	void Start () {
@@ -73,7 +73,7 @@ public class SoundManager : MonoBehaviour {
  		a.spatialBlend = spatial;
  		// The sound volume is applied once at creation. A setting changed later does not affect
  		// sounds already playing.
- 		a.volume = volume * UserSettings.SoundVolume;
+ 		a.volume = volume * GlobalSettings.SoundVolume;
  		a.minDistance = radius;
  		a.maxDistance = maxRadius;
  		a.clip = clip;
@@ -101,7 +101,7 @@ public class SoundManager : MonoBehaviour {
 	/// <param name='volume'>
 	/// Volume.
 	/// </param>
-    public static int PlayRandomClip(AudioClip[] clips, Vector3 pos, out AudioSource source, float spatial, float volume)
+    public static int PlayRandomClip(AudioClip[] clips, Vector3 pos, out AudioSource source, float spatial = 0.5f, float volume = 1)
     {
 		// With an empty array this returns 0, which is also a valid index. Callers should tell the
 		// cases apart by whether source is null.

@@ -278,7 +278,7 @@ public class WeaponShoot : MonoBehaviour
             if (AllBullets > 0)
             {
                 an.Play(AmmoChooseLegacy.Instance.ReloadClips[AmmoChooseLegacy.Instance.choosedAmmo].name);
-                SoundManager.PlayClip(reloadSounds[UnityEngine.Random.Range(0, reloadSounds.Length)], transform.position, 0, volumeMulti: 500);
+                SoundManager.PlayClip(reloadSounds[UnityEngine.Random.Range(0, reloadSounds.Length)], transform.position, 0, maxRadius: 500);
                 Debug.Log("[SGR]: reloading [" + CountBullets + "]");
                 yield return new WaitForSeconds(AmmoChooseLegacy.Instance.ReloadClips[AmmoChooseLegacy.Instance.choosedAmmo].length + 0.15f);
                 // When the reserve holds one round or fewer, the rest goes in and the reserve
@@ -302,7 +302,7 @@ public class WeaponShoot : MonoBehaviour
         }
         
         an.Play(AmmoChooseLegacy.Instance.ShotGunEndReload.name);
-        SoundManager.PlayClip(endReloadSounds[UnityEngine.Random.Range(0, endReloadSounds.Length)], transform.position, 0, volumeMulti: 500);
+        SoundManager.PlayClip(endReloadSounds[UnityEngine.Random.Range(0, endReloadSounds.Length)], transform.position, 0, maxRadius: 500);
         Debug.Log("[SGR]: end reloading");
         yield return new WaitForSeconds(AmmoChooseLegacy.Instance.ShotGunEndReload.length);
 
@@ -384,7 +384,7 @@ public class WeaponShoot : MonoBehaviour
                         CameraRotate.Instanse.reload = reload;
                         if (reloadSounds.Length > 0)
                         {
-                            SoundManager.PlayClip(reloadSounds[UnityEngine.Random.Range(0, reloadSounds.Length)], transform.position, 0, volumeMulti: 500);
+                            SoundManager.PlayClip(reloadSounds[UnityEngine.Random.Range(0, reloadSounds.Length)], transform.position, 0, maxRadius: 500);
                         }
 
                         if (legacy)
@@ -446,7 +446,7 @@ public class WeaponShoot : MonoBehaviour
                     StopCoroutine(MuzzleFlash());
                     StartCoroutine(MuzzleFlash());
 
-                    SoundManager.PlayClip(shootSounds[r], transform.position, 0, volumeMulti: 500);
+                    SoundManager.PlayClip(shootSounds[r], transform.position, 0, maxRadius: 500);
 
                     timeShoot = speedShootingRef ? speedShootingRef.length : speedShooting;
                 }
@@ -487,7 +487,7 @@ public class WeaponShoot : MonoBehaviour
                     {
                         int i = UnityEngine.Random.Range(0, 5);
                         z.TakeDamage(dmg);
-                        SoundManager.PlayClip(sufferZombieSounds[UnityEngine.Random.Range(0, sufferZombieSounds.Length)], z.transform.position, WEAPON_VOLUME, volumeMulti: 500);
+                        SoundManager.PlayClip(sufferZombieSounds[UnityEngine.Random.Range(0, sufferZombieSounds.Length)], z.transform.position, WEAPON_VOLUME, maxRadius: 500);
                     }
 
                     RE2EnemyBase enemy = hit.transform.GetComponentInParent<RE2EnemyBase>();
@@ -495,7 +495,7 @@ public class WeaponShoot : MonoBehaviour
                     {
                         int i = UnityEngine.Random.Range(0, 5);
                         enemy.TakeDamage(dmg);
-                        SoundManager.PlayClip(sufferZombieSounds[UnityEngine.Random.Range(0, sufferZombieSounds.Length)], enemy.transform.position, WEAPON_VOLUME, volumeMulti: 500);
+                        SoundManager.PlayClip(sufferZombieSounds[UnityEngine.Random.Range(0, sufferZombieSounds.Length)], enemy.transform.position, WEAPON_VOLUME, maxRadius: 500);
                     }
 
                     // The impact effect is chosen by what was hit: flesh for zombies, metal for
