@@ -10,16 +10,24 @@ public static partial class Scenes
     public const string Cutscene = "Episode_1_Bridge_Cutscene_Start";
     public const string Level = "Episode_1_Bridge";
     public const string Arena = "Arena_1";
+    // The project's layers as the code names and numbers them (RagDollManager sets 9 and 15).
+    public const int EnemyLayer = 8, RagdollLayer = 9, CarLayer = 10, NoCollisionsLayer = 15;
 
     /// Registers every scene by name in build order (the menu is index 0) and the Resources the game loads.
     public static void Register()
     {
         Host.Reset();
+        LayerMask.SetLayerName(EnemyLayer, "Enemy");
+        LayerMask.SetLayerName(RagdollLayer, "Ragdoll");
+        LayerMask.SetLayerName(CarLayer, "Car");
+        LayerMask.SetLayerName(NoCollisionsLayer, "NoCollisions");
+        BuildWeapons();
+        BuildEnemies();
+        RegisterResources();
         Host.RegisterScene(Menu, BuildMenu);
         Host.RegisterScene(Cutscene, BuildCutscene);
         Host.RegisterScene(Level, BuildLevel);
         Host.RegisterScene(Arena, BuildArena);
-        RegisterResources();
     }
 
     /// A GameObject under parent (inactive when it is a root), with the given components added.

@@ -13,7 +13,7 @@ public class EffectSettings : MonoBehaviour
     public GameObject Target;
     public float MoveSpeed = 10f;
     public float MoveDistance = 100f;   // destroyed after flying this far without a hit
-    public int LayerMask = ~0;          // what it collides with (triggers never)
+    public int LayerMask = Physics.DefaultRaycastLayers; // what it collides with (triggers never)
     public float DestroyTimeDelay = 1f; // stays at the hit point this long
 
     public event EventHandler<CollisionInfo> CollisionEnter;

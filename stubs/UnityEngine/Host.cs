@@ -63,7 +63,7 @@ namespace UnityEngine {
       objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingStart.Clear();
       scenes.Clear(); resources.Clear(); Log.Clear(); Exceptions.Clear(); Debug.Lines.Clear(); Vibrations.Clear();
       pendingScene = null; pendingOperation = null; fixedAccumulator = 0f; QuitRequested = false;
-      Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); GUI.Reset(); AudioSource.Played.Clear();
+      Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); GUI.Reset(); AudioSource.Played.Clear(); Physics.ResetState();
       Application.loadedLevel = 0; Application.loadedLevelName = "";
     }
 
@@ -300,6 +300,8 @@ namespace UnityEngine {
           object v = f.GetValue(c);
           if (v is Object o) {
             if (map.TryGetValue(o, out Object m)) f.SetValue(c, m);
+          } else if (v is Events.UnityEventBase ev) {
+            f.SetValue(c, ev.EngineCopy());
           } else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType())) {
             Array na = (Array)arr.Clone();
             for (int i = 0; i < na.Length; i++)

@@ -192,10 +192,8 @@ namespace UnityEngine
         }
     }
 
-    public class Joint : Component
-    {
-        public Rigidbody connectedBody;
-    }
+    /// <summary>Joints are not simulated: ragdoll bones fall each on its own.</summary>
+    public class Joint : Component { }
 
     public class CharacterJoint : Joint { }
 
