@@ -80,5 +80,6 @@ public class RE2GarageController : MonoBehaviour
         {
             yield return null;
         }
+        onEnd();
     }
 }
