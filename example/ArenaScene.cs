@@ -1,7 +1,95 @@
-// The arena scene: waves of zombies and bone monsters around the player.
+// The arena scene: waves of zombies and bone monsters around the player, the wave HUD, the weapon box.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static void BuildArena() { Managers(); }
+    static void BuildArena()
+    {
+        Managers();
+        GameObject ground = Node("Ground", null, typeof(BoxCollider));
+        ground.tag = "Location";
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+        GameObject player = Player(Vector3.zero);
+
+        // The controller spawns the waves through the spawners' CreateEnemy; the spawners hold no supply of
+        // their own (zombieLeft 0), so their own radius spawning stays off.
+        GameObject arena = Node("Arena", null, typeof(ArenaController), typeof(RE2EnemyCulling));
+        ArenaController ac = arena.GetComponent<ArenaController>();
+        ac.counterSound = Sound("arena_beep", 0.2f);
+        ac.roundSound = Sound("arena_round", 1.5f);
+        arena.GetComponent<RE2EnemyCulling>().cullEnemies = true;
+        arena.GetComponent<RE2EnemyCulling>().onlyThem = new List<RE2EnemyController>();
+        ZombieInfo[] walkers = { EnemyInfo("Zombie"), EnemyInfo("FastZombie"), EnemyInfo("ExplosiveZombie") };
+        ac.zombieSpawners = new Spawn[4];
+        for (int i = 0; i < 4; i++)
+            ac.zombieSpawners[i] = Spawner("ZombieSpawn" + i, arena, Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(0f, 0f, 20f), EnemyPrefab, walkers);
+        ac.boneMonsterSpawners = new[] {
+            Spawner("BoneMonsterSpawn0", arena, new Vector3(25f, 0f, 25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")),
+            Spawner("BoneMonsterSpawn1", arena, new Vector3(-25f, 0f, -25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")) };
+
+        // The HUD: ArenaUI's child 0 is the panel it shows while the game plays.
+        GameObject gui = Gui();
+        GameObject ui = Node("ArenaUI", gui.transform);
+        Transform panel = Node("ArenaHUD", ui.transform).transform;
+        ArenaUI au = ui.AddComponent<ArenaUI>();
+        au.currentWave = Label("Wave", panel);
+        au.timeForNextWave = Label("NextWave", panel);
+        au.overAllTimer = Label("Timer", panel);
+        au.kills = Label("Kills", panel);
+        au.enemies = Label("Enemies", panel);
+        au.waveSplashText = Label("WaveSplash", panel);
+        au.waveSplash = au.waveSplashText.gameObject;
+        foreach (Text t in new[] { au.timeForNextWave, au.waveSplashText })
+        {
+            Scaler s = t.gameObject.AddComponent<Scaler>();
+            s.minScale = 1f;
+            s.maxScale = t == au.waveSplashText ? 3f : 1.5f;
+        }
+
+        // The weapon box: using it (its icon or the use key in front of it) refills every weapon's reserve.
+        GameObject box = Node("ArenaWeaponBox", null, typeof(BoxCollider), typeof(Animation), typeof(Useable), typeof(ArenaWeaponBox));
+        box.transform.position = new Vector3(0f, 0.5f, 2.5f);
+        box.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1f, 1f);
+        Useable use = box.GetComponent<Useable>();
+        use.iconMobile = use.iconStandalone = new Texture2D(64, 64) { name = "icon_weapon_box" };
+        ArenaWeaponBox wb = box.GetComponent<ArenaWeaponBox>();
+        wb.rechargeTime = 30f;
+        wb.anim = box.GetComponent<Animation>();
+        wb.openAnimation = Clip("BoxOpen", 0.5f);
+        wb.closeAnimation = Clip("BoxClose", 0.5f);
+        wb.anim.AddClip(wb.openAnimation, wb.openAnimation.name);
+        wb.anim.AddClip(wb.closeAnimation, wb.closeAnimation.name);
+        wb.useable = use;
+        wb.openSound = Sound("box_open");
+        wb.closeSound = Sound("box_close");
+        use.onUse.AddPersistentListener(wb.Open);
+
+        // A companion that keeps up with the player.
+        GameObject companion = Node("Companion", null, typeof(CapsuleCollider), typeof(NavMeshAgent), typeof(RE2Companion));
+        companion.transform.position = new Vector3(2f, 0f, -2f);
+        companion.GetComponent<CapsuleCollider>().center = Vector3.up;
+        companion.GetComponent<NavMeshAgent>().stoppingDistance = 2f;
+        companion.GetComponent<RE2Companion>().accuracy = 0.5f;
+        companion.GetComponent<RE2Companion>().shootDelta = 1f;
+        Wake(ground, player, arena, gui, box, companion);
+    }
+
+    static Spawn Spawner(string name, GameObject parent, Vector3 at, GameObject prefab, params ZombieInfo[] infos)
+    {
+        GameObject go = Node(name, parent.transform, typeof(Spawn));
+        go.transform.position = at;
+        Spawn s = go.GetComponent<Spawn>();
+        s.zombieLeft = 0;
+        s.randomRange = 3f;
+        s.spawnDensity = 1f;
+        s.autoTargetPlayer = true;
+        s.rootObj = prefab;
+        s.infoList = new List<ZombieInfo>(infos);
+        return s;
+    }
+
+    static Text Label(string name, Transform parent) { return Node(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>(); }
 }

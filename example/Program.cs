@@ -26,7 +26,7 @@ public static class Program
         return 0;
     }
 
-    /// One input line: key NAME down|up, axis NAME VALUE, click OBJECT, use OBJECT, wait FRAMES, seconds S,
+    /// One input line: key NAME down|up, axis NAME VALUE, click OBJECT [N-th match from 0], use OBJECT, wait FRAMES, seconds S,
     /// focus on|off, screen.
     public static void Run(string line)
     {
@@ -41,7 +41,8 @@ public static class Program
                 Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == w[1] && b.isActiveAndEnabled);
+                Button button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == w[1] && b.isActiveAndEnabled)
+                    .Skip(w.Length > 2 ? int.Parse(w[2]) : 0).FirstOrDefault();
                 if (button == null || !button.Press())
                     Console.WriteLine("  (no active button " + w[1] + ")");
                 Host.Step();
@@ -75,9 +76,11 @@ public static class Program
     public static string Shown()
     {
         var shown = UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.isActiveAndEnabled);
-        return "  [scene " + Application.loadedLevelName + "]\n" + string.Join("\n", shown.Select(g =>
+        var toggles = UnityEngine.Object.FindObjectsOfType<Toggle>().Where(t => t.isActiveAndEnabled)
+            .Select(t => "  toggle " + t.name + ": " + (t.isOn ? "on" : "off"));
+        return "  [scene " + Application.loadedLevelName + "]\n" + string.Join("\n", toggles.Concat(shown.Select(g =>
             g is Text t ? "  text " + g.name + ": " + t.text.Replace("\n", " / ")
             : g.GetComponent<Button>() ? "  button " + g.name
-            : g is Image i && i.sprite ? "  image " + g.name + " (" + i.sprite.name + ")" : "  image " + g.name));
+            : g is Image i && i.sprite ? "  image " + g.name + " (" + i.sprite.name + ")" : "  image " + g.name)));
     }
 }

@@ -160,7 +160,8 @@ namespace UnityEngine {
       if (pendingScene != null) {
         string scene = pendingScene; AsyncOperation op = pendingOperation;
         pendingScene = null; pendingOperation = null;
-        LoadScene(scene);
+        if (scenes.Any(x => x.Key == scene)) LoadScene(scene);
+        else Debug.LogError("Level '" + scene + "' couldn't be loaded because it has not been added to the build settings.");
         op.isDone = true;
       }
     }
@@ -294,26 +295,36 @@ namespace UnityEngine {
       return go;
     }
     static void Remap(Component c, Dictionary<Object, Object> map) {
-      for (Type type = c.GetType(); type != typeof(Component) && type != null; type = type.BaseType) {
-        if (type == typeof(Transform)) break;
-        foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-          object v = f.GetValue(c);
-          if (v is Object o) {
-            if (map.TryGetValue(o, out Object m)) f.SetValue(c, m);
-          } else if (v is Events.UnityEventBase ev) {
-            f.SetValue(c, ev.EngineCopy());
-          } else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType())) {
-            Array na = (Array)arr.Clone();
-            for (int i = 0; i < na.Length; i++)
-              if (na.GetValue(i) is Object e && map.TryGetValue(e, out Object me)) na.SetValue(me, i);
-            f.SetValue(c, na);
-          } else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)) {
-            IList nl = (IList)Activator.CreateInstance(v.GetType());
-            foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out Object me) ? me : e);
-            f.SetValue(c, nl);
-          }
-        }
+      for (Type type = c.GetType(); type != typeof(Component) && type != typeof(Transform) && type != null; type = type.BaseType)
+        foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+          f.SetValue(c, CopyValue(f.GetValue(c), map, 0));
+    }
+    static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+    // What a copy holds of a field: references into the copied hierarchy point into the copy; lists, arrays,
+    // events and [Serializable] classes are copied, as the engine's serialization does.
+    static object CopyValue(object v, Dictionary<Object, Object> map, int depth) {
+      if (v == null || depth > 10) return v;
+      if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+      if (v is Events.UnityEventBase ev) return ev.EngineCopy();
+      Type t = v.GetType();
+      if (v is Array arr) {
+        Array na = (Array)arr.Clone();
+        for (int i = 0; i < na.Length; i++) na.SetValue(CopyValue(na.GetValue(i), map, depth + 1), i);
+        return na;
       }
+      if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
+        IList nl = (IList)Activator.CreateInstance(t);
+        foreach (object e in (IList)v) nl.Add(CopyValue(e, map, depth + 1));
+        return nl;
+      }
+      if (t.IsClass && t.IsSerializable && !(v is string) && !(v is Delegate)) {
+        object copy = memberwiseClone.Invoke(v, null);
+        for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
+          foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            f.SetValue(copy, CopyValue(f.GetValue(copy), map, depth + 1));
+        return copy;
+      }
+      return v;
     }
 
     // ---- messages ----
