@@ -1,7 +1,6 @@
-// The arena scene: waves of zombies and bone monsters around the player, the wave HUD, the weapon box.
+// The arena scene: waves of zombies and bone monsters around the player, the weapon box (the wave HUD is the canvas's ArenaUI).
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -12,11 +11,15 @@ public static partial class Scenes
         ground.tag = "Location";
         ground.transform.position = new Vector3(0f, -0.5f, 0f);
         ground.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+        GameObject gui = Gui();
         GameObject player = Player(Vector3.zero);
+        JoinHud(gui, player);
 
         // The controller spawns the waves through the spawners' CreateEnemy; the spawners hold no supply of
         // their own (zombieLeft 0), so their own radius spawning stays off.
+        // The canvas's ArenaUI wants the controller awake before it; the spawners want the player.
         GameObject arena = Node("Arena", null, typeof(ArenaController), typeof(RE2EnemyCulling));
+        GameObject spawns = Node("Spawns");
         ArenaController ac = arena.GetComponent<ArenaController>();
         ac.counterSound = Sound("arena_beep", 0.2f);
         ac.roundSound = Sound("arena_round", 1.5f);
@@ -25,29 +28,10 @@ public static partial class Scenes
         ZombieInfo[] walkers = { EnemyInfo("Zombie"), EnemyInfo("FastZombie"), EnemyInfo("ExplosiveZombie") };
         ac.zombieSpawners = new Spawn[4];
         for (int i = 0; i < 4; i++)
-            ac.zombieSpawners[i] = Spawner("ZombieSpawn" + i, arena, Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(0f, 0f, 20f), EnemyPrefab, walkers);
+            ac.zombieSpawners[i] = Spawner("ZombieSpawn" + i, spawns, Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(0f, 0f, 20f), EnemyPrefab, walkers);
         ac.boneMonsterSpawners = new[] {
-            Spawner("BoneMonsterSpawn0", arena, new Vector3(25f, 0f, 25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")),
-            Spawner("BoneMonsterSpawn1", arena, new Vector3(-25f, 0f, -25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")) };
-
-        // The HUD: ArenaUI's child 0 is the panel it shows while the game plays.
-        GameObject gui = Gui();
-        GameObject ui = Node("ArenaUI", gui.transform);
-        Transform panel = Node("ArenaHUD", ui.transform).transform;
-        ArenaUI au = ui.AddComponent<ArenaUI>();
-        au.currentWave = Label("Wave", panel);
-        au.timeForNextWave = Label("NextWave", panel);
-        au.overAllTimer = Label("Timer", panel);
-        au.kills = Label("Kills", panel);
-        au.enemies = Label("Enemies", panel);
-        au.waveSplashText = Label("WaveSplash", panel);
-        au.waveSplash = au.waveSplashText.gameObject;
-        foreach (Text t in new[] { au.timeForNextWave, au.waveSplashText })
-        {
-            Scaler s = t.gameObject.AddComponent<Scaler>();
-            s.minScale = 1f;
-            s.maxScale = t == au.waveSplashText ? 3f : 1.5f;
-        }
+            Spawner("BoneMonsterSpawn0", spawns, new Vector3(25f, 0f, 25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")),
+            Spawner("BoneMonsterSpawn1", spawns, new Vector3(-25f, 0f, -25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")) };
 
         // The weapon box: using it (its icon or the use key in front of it) refills every weapon's reserve.
         GameObject box = Node("ArenaWeaponBox", null, typeof(BoxCollider), typeof(Animation), typeof(Useable), typeof(ArenaWeaponBox));
@@ -74,7 +58,7 @@ public static partial class Scenes
         companion.GetComponent<NavMeshAgent>().stoppingDistance = 2f;
         companion.GetComponent<RE2Companion>().accuracy = 0.5f;
         companion.GetComponent<RE2Companion>().shootDelta = 1f;
-        Wake(ground, player, arena, gui, box, companion);
+        Wake(ground, arena, gui, player, spawns, box, companion);
     }
 
     static Spawn Spawner(string name, GameObject parent, Vector3 at, GameObject prefab, params ZombieInfo[] infos)
@@ -90,6 +74,4 @@ public static partial class Scenes
         s.infoList = new List<ZombieInfo>(infos);
         return s;
     }
-
-    static Text Label(string name, Transform parent) { return Node(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>(); }
 }

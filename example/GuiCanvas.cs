@@ -76,7 +76,7 @@ public static partial class Scenes
         game.settingsButton = GuiButton("GameSettingsButton", g, game.OnSettingsButtonClick);
         // Legacy weapon buttons (AmmoChooseLegacy) and the weapon chooser (RE2WeaponManager): one button a weapon.
         game.weaponButtons = GuiNode("WeaponButtons", g);
-        game.weaponChooseButton = GuiButton("WeaponChooseButton", g);
+        game.weaponChooseButton = GuiButton("WeaponChooseButton", g, game.OnWeaponChooseButtonClick);
         game.weaponChooseScreen = GuiNode("WeaponChooseScreen", g);
         for (int i = 0; i < 5; i++)
         {

@@ -1,6 +1,7 @@
 // The cutscene scene and the first campaign level: the player, a car, useable and grabable objects, spawners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using RE2WeaponSystem;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,14 +66,13 @@ public static partial class Scenes
         }
 
         GameObject heart = Node("HeartBeat", player.transform, typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(HeartBeat));
-        AudioSource[] beats = heart.GetComponents<AudioSource>();
-        for (int i = 0; i < beats.Length; i++)
+        AudioSource[] beats = heart.GetComponent<HeartBeat>().beats = heart.GetComponents<AudioSource>();
+        for (int i = 0; i < beats.Length; i++)   // fast, faster, fastest: health under 3/4, 1/2, 1/4
         {
-            beats[i].clip = Sound("heartBeat" + i, 1f);
+            beats[i].clip = Sound("heartBeat" + i, 1f - 0.25f * i);
             beats[i].loop = true;
             beats[i].playOnAwake = false;
         }
-        heart.GetComponent<HeartBeat>().beats = beats;
         return player;
     }
 
@@ -81,38 +81,25 @@ public static partial class Scenes
     {
         GameObject go = Node("LegacyHands", head, typeof(Animator), typeof(AmmoChooseLegacy), typeof(WeaponCotroller), typeof(HandRigidbodyesEnabled));
         go.transform.localPosition = new Vector3(0.15f, -0.25f, 0.35f);
-        AmmoChooseLegacy choose = go.GetComponent<AmmoChooseLegacy>();
-        string[] names = { "pistol", "mp5", "shotgun", "rifle", "crowbar" };
-        choose.NameWeapon = names;
-        choose.ws = new WeaponShoot[5];
-        choose.Anims = new Animation[5];
-        choose.AmmunitionSkin = new GameObject[5];
-        choose.AmmunitionBone = new GameObject[5];
-        choose.IdleClips = new AnimationClip[5];
-        choose.StartClips = new AnimationClip[5];
-        choose.ShootClips = new AnimationClip[5];
-        choose.ReloadClips = new AnimationClip[5];
-        choose.MeleeClips = new AnimationClip[5];
+        AmmoChooseLegacy c = go.GetComponent<AmmoChooseLegacy>();
+        string[] names = c.NameWeapon = new[] { "pistol", "mp5", "shotgun", "rifle", "crowbar" };
         int[,] figures = { { 12, 48, 25 }, { 30, 120, 15 }, { 6, 24, 60 }, { 20, 80, 35 }, { 1, 0, 100 } };
         float[] rates = { 0.3f, 0.1f, 0.8f, 0.2f, 0.7f };
-        for (int i = 0; i < 5; i++)
-        {
-            WeaponShoot ws = LegacyWeapon(names[i], go.transform, i, figures[i, 0], figures[i, 1], rates[i], figures[i, 2], go.GetComponent<Animator>());
-            Animation anim = ws.GetComponent<Animation>();
-            choose.ws[i] = ws;
-            choose.Anims[i] = anim;
-            choose.AmmunitionSkin[i] = choose.AmmunitionBone[i] = ws.gameObject;
-            choose.StartClips[i] = anim.GetClip(names[i] + "_start");
-            choose.IdleClips[i] = anim.GetClip(names[i] + "_idle");
-            choose.ShootClips[i] = anim.GetClip(names[i] + "_shot");
-            choose.ReloadClips[i] = anim.GetClip(names[i] + "_reload");
-            choose.MeleeClips[i] = anim.GetClip(names[i] + "_strike");
-        }
-        choose.ws[2].oneBulletReloading = true;
-        choose.ShotGunStartReload = AddClip(choose.Anims[2], "shotgun_startReload", 0.4f);
-        choose.ShotGunEndReload = AddClip(choose.Anims[2], "shotgun_endReload", 0.4f);
-        choose.ws[4].isMeleeWeaponOnly = true;
-        choose.crowBarSecondClip = AddClip(choose.Anims[4], "crowbar_strike2", 0.9f);
+        c.ws = names.Select((n, i) => LegacyWeapon(n, go.transform, i, figures[i, 0], figures[i, 1], rates[i], figures[i, 2], go.GetComponent<Animator>())).ToArray();
+        c.Anims = c.ws.Select(ws => ws.GetComponent<Animation>()).ToArray();
+        c.AmmunitionSkin = c.ws.Select(ws => ws.gameObject).ToArray();
+        c.AmmunitionBone = c.ws.Select(ws => ws.gameObject).ToArray();
+        Func<string, AnimationClip[]> clips = suffix => c.Anims.Select((a, i) => a.GetClip(names[i] + suffix)).ToArray();
+        c.StartClips = clips("_start");
+        c.IdleClips = clips("_idle");
+        c.ShootClips = clips("_shot");
+        c.ReloadClips = clips("_reload");
+        c.MeleeClips = clips("_strike");
+        c.ws[2].oneBulletReloading = true;
+        c.ShotGunStartReload = AddClip(c.Anims[2], "shotgun_startReload", 0.4f);
+        c.ShotGunEndReload = AddClip(c.Anims[2], "shotgun_endReload", 0.4f);
+        c.ws[4].isMeleeWeaponOnly = true;
+        c.crowBarSecondClip = AddClip(c.Anims[4], "crowbar_strike2", 0.9f);
     }
 
     static void BuildCutscene()
@@ -142,13 +129,13 @@ public static partial class Scenes
         crate.GetComponent<Useable>().onUse.AddPersistentListener(c.OnUse);
         Rimmed(crate);
 
-        GameObject brick = Solid("Brick", w, new Vector3(-2, 0.15f, 3), Vector3.one * 0.3f, typeof(Rigidbody), typeof(Grabable));
+        GameObject brick = Solid("Brick", w, new Vector3(-1, 0.15f, 2), Vector3.one * 0.3f, typeof(Rigidbody), typeof(Grabable));
         GameObject fuel = Solid("FuelCan", w, new Vector3(4.5f, 0.25f, 12), new Vector3(0.3f, 0.5f, 0.2f), typeof(Rigidbody), typeof(RE2Fuel), typeof(Grabable));
         GameObject ammo = Solid("AmmoBox", w, new Vector3(-3, 0.25f, 6), Vector3.one * 0.5f, typeof(Ammo));
         ammo.GetComponent<Ammo>().ammoCount = 30;
         GameObject death = Solid("DeathTrigger", w, new Vector3(0, 0.5f, -12), new Vector3(6, 1, 4), typeof(DeathTrigger));
         ammo.GetComponent<BoxCollider>().isTrigger = death.GetComponent<BoxCollider>().isTrigger = true;
-        Solid("Barrel", w, new Vector3(-6, 0.6f, 12), new Vector3(0.8f, 1.2f, 0.8f), typeof(Explosive)).tag = "Metal";
+        Solid("Barrel", w, new Vector3(8, 0.6f, 22), new Vector3(0.8f, 1.2f, 0.8f), typeof(Explosive)).tag = "Metal";
         foreach (GameObject go in new[] { crate, brick, fuel })
             go.GetComponent<Useable>().iconStandalone = go.GetComponent<Useable>().iconMobile = new Texture2D(64, 64) { name = "UseIcon" };
 
@@ -164,6 +151,7 @@ public static partial class Scenes
 
         GameObject car = Car(new Vector3(8, 0, 10));
         JoinHud(gui, player);
+        gui.GetComponentInChildren<GUIGame>(true).legacyWeaponUI = LegacyLevel;
         Wake(gui, player, level, car);
     }
 
@@ -180,7 +168,7 @@ public static partial class Scenes
         RE2Car re2 = car.GetComponent<RE2Car>();
         re2.car = controller;
         re2.fuel = 0.5f;
-        re2.health = 500;
+        re2.health = 300;
         re2.useable = car.GetComponent<Useable>();
         re2.useable.iconStandalone = re2.useable.iconMobile = new Texture2D(64, 64) { name = "CarIcon" };
         re2.useable.onUse.AddPersistentListener(() => re2.EnterCar());
@@ -253,20 +241,21 @@ public static partial class Scenes
     {
         foreach (ZombieInfo info in EnemyInfos)
             Host.RegisterResource("RuinsEscape2/Zombies", info);
+        // By id (GlobalSettings.weaponsId[1] and [2]): a copy of the item, whose prefab is a legacy weapon.
         string[] pistols = { "Glock", "Beretta" }, guns = { "MP5", "AK74" };
         for (int i = 0; i < 2; i++)
         {
             PistolItem pistol = ScriptableObject.CreateInstance<PistolItem>();
             pistol.name = pistol.ItemName = pistols[i];
             pistol.itemID = i;
-            pistol.ItemDesc = "A pistol";
+            pistol.ItemDesc = "Pistol";
             pistol.prefab = Host.MakeAsset(LegacyWeapon(pistols[i], null, 1, 12, 48, 0.3f, 25, null).gameObject);
             pistol.implact = ImpactOther;
             Host.RegisterResource("RuinsEscape2/PistolItems", pistol);
             GunItem gun = ScriptableObject.CreateInstance<GunItem>();
             gun.name = gun.ItemName = guns[i];
             gun.itemID = i;
-            gun.ItemDesc = "A gun";
+            gun.ItemDesc = "Gun";
             gun.prefab = Host.MakeAsset(LegacyWeapon(guns[i], null, 2, 30, 120, 0.1f, 15, null).gameObject);
             Host.RegisterResource("RuinsEscape2/GunItems", gun);
         }

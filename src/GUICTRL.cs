@@ -74,6 +74,14 @@ public class GUICTRL : MonoBehaviour {
   void Start() {
     if (PlayerHealth.Instance) {
       State = GUIStates.Game;
+    } else if (RE2LevelManager.Instance) {
+      // A campaign level's cutscene scene shows the cutscene screen; skipping it loads that level.
+      foreach (RE2LevelManager.RE2Level level in RE2LevelManager.Instance.campaingLevels) {
+        if (level.cutsceneTechName == Application.loadedLevelName) {
+          cutscene.StartCutscene(level.techName, GUIStates.Game);
+          State = GUIStates.Cutscene;
+        }
+      }
     }
   }
 

@@ -227,20 +227,19 @@ public class GUIGame : MonoBehaviour {
     root.SetActive(false);
   }
 
-  void Awake() {
+  void OnEnable() {
     // Ad banner clicks and interstitial impressions pause the game shortly afterwards.
     AMEvents.Ad.Banner.Click += HandleBanner;
     AMEvents.Ad.Interstitial.Impression += HandleBanner;
+  }
+
+  void Awake() {
     // Near-instant fades that hide the black and coming-soon overlays; these go through
     // GUICTRL.Instance, so it must already exist.
     GUICTRL.Instance.game.blackScreen.CrossFadeColor(Color.clear, 0.01f, true, true);
     GUICTRL.Instance.game.comingSoonScreen.CrossFadeAlpha(0, 0.01f, true);
   }
 
-  /// <summary>
-  /// Unsubscribes in OnDisable while subscribing in Awake, so after a disable and re-enable the ad
-  /// events no longer pause.
-  /// </summary>
   void OnDisable() {
     AMEvents.Ad.Banner.Click -= HandleBanner;
     AMEvents.Ad.Interstitial.Impression -= HandleBanner;
@@ -257,7 +256,7 @@ public class GUIGame : MonoBehaviour {
         if (State == GameStates.Normal) {
           OnPauseButtonClick();
         } else {
-          State = GameStates.Normal;
+          GUICTRL.Instance.State = GUICTRL.GUIStates.Game;
         }
       }
     }
@@ -289,6 +288,7 @@ public class GUIGame : MonoBehaviour {
   }
 
   public void OnMenuButtonClick() {
+    Time.timeScale = 1f;
     // Falls back to scene index 0 when there is no level manager.
     if (RE2LevelManager.Instance) {
       GUICTRL.Instance.LoadLevel(RE2LevelManager.Instance.menuLevelName);
@@ -316,10 +316,15 @@ public class GUIGame : MonoBehaviour {
     RE2GarageCameraManager.Instance.SwitchCamera(1);
   }
 
+  public void OnWeaponChooseButtonClick() {
+    State = GameStates.WeaponChange;
+  }
+
   public void OnSettingsButtonClick() {
     // Records Game so the settings Back button returns here.
     GUICTRL.Instance.settings.lastState = GUICTRL.GUIStates.Game;
     GUICTRL.Instance.State = GUICTRL.GUIStates.Settings;
+    ShowSettings();
   }
 
   public void OnPlayBackButtonClick() {

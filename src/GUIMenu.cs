@@ -62,6 +62,7 @@ public class GUIMenu : MonoBehaviour {
   public void OnSettingsButtonClick() {
     GUICTRL.Instance.settings.lastState = GUICTRL.GUIStates.Menu;
     GUICTRL.Instance.State = GUICTRL.GUIStates.Settings;
+    ShowSettings();
   }
 
   /// <summary>
@@ -85,7 +86,7 @@ public class GUIMenu : MonoBehaviour {
     if (Input.GetKeyDown(KeyCode.Escape)) {
       // Escape in settings restores the menu view; from the normal menu it quits the app.
       if (GUICTRL.Instance.State == GUICTRL.GUIStates.Settings) {
-        State = MenuStates.Normal;
+        GUICTRL.Instance.State = GUICTRL.GUIStates.Menu;
       } else {
         if (State == MenuStates.Normal) {
           Application.Quit();

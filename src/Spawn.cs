@@ -61,7 +61,7 @@ public class Spawn : MonoBehaviour {
 				// alive.
 				if (survival == true && zombieLeft == 0 && Zombie.zombies.Count == 0) {
 					PlayerHealth.Instance.YouWinBitch ();
-					GUICTRL.Instance.game.State = GUIGame.GameStates.GameEnd;
+					GUICTRL.Instance.game.OnWin ();
 				}
 			} else if (enemyCount > Zombie.zombies.Count || ignoreLimits) {   
 				//Spawn zimbie

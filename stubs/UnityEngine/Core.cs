@@ -64,7 +64,9 @@ namespace UnityEngine {
         if (type.IsInstanceOfType(go)) found.Add(go);
         foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
       }
-      return found.ToArray();
+      Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+      found.CopyTo(typed);
+      return typed;
     }
   }
 
