@@ -35,8 +35,8 @@ public static partial class Scenes
 
         // The weapon box: using it (its icon or the use key in front of it) refills every weapon's reserve.
         GameObject box = Node("ArenaWeaponBox", null, typeof(BoxCollider), typeof(Animation), typeof(Useable), typeof(ArenaWeaponBox));
-        box.transform.position = new Vector3(0f, 0.5f, 2.5f);
-        box.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1f, 1f);
+        box.transform.position = new Vector3(2.5f, 0.5f, 0f);
+        box.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1.5f);
         Useable use = box.GetComponent<Useable>();
         use.iconMobile = use.iconStandalone = new Texture2D(64, 64) { name = "icon_weapon_box" };
         ArenaWeaponBox wb = box.GetComponent<ArenaWeaponBox>();

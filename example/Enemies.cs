@@ -123,6 +123,7 @@ public static partial class Scenes
         Zombie z = (Zombie)w.GetComponent(type);
         z.zombieInfo = info;
         z.inited = false;
+        z.tForm = w.transform;
         z.isGroundCheckingMask = 1;
         z.attackClips = Sounds("legacy_attack");
         Body(w);

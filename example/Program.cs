@@ -38,7 +38,7 @@ public static class Program
                 Host.Step();
                 break;
             case "axis":
-                Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
+                Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), float.Parse(w[w.Length - 1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "click":
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == w[1] && b.isActiveAndEnabled)
