@@ -19,7 +19,7 @@ public class EffectSettings : MonoBehaviour
     public event EventHandler<CollisionInfo> CollisionEnter;
 
     float flown;
-    bool done;
+    bool done, reached;
 
     /// <summary>
     /// Homes on the Target's current position (straight on once there or with no Target) and casts
@@ -30,12 +30,13 @@ public class EffectSettings : MonoBehaviour
         if (done)
             return;
         Vector3 pos = transform.position;
-        Vector3 dir = Target ? Target.transform.position - pos : transform.forward;
+        float step = MoveSpeed * Time.deltaTime;
+        Vector3 dir = Target && !reached ? Target.transform.position - pos : transform.forward;
+        reached |= dir.magnitude <= step;
         if (dir.sqrMagnitude < 1e-8f)
             dir = transform.forward;
         dir = dir.normalized;
         transform.rotation = Quaternion.LookRotation(dir);
-        float step = MoveSpeed * Time.deltaTime;
 
         RaycastHit hit;
         if (Cast(pos, dir, step, out hit))
