@@ -17,6 +17,8 @@ public static partial class Scenes
     public static void Register()
     {
         Host.Reset();
+        // A fixed seed, so that a run on the same input plays the same game.
+        UnityEngine.Random.Generator = new System.Random(1);
         LayerMask.SetLayerName(EnemyLayer, "Enemy");
         LayerMask.SetLayerName(RagdollLayer, "Ragdoll");
         LayerMask.SetLayerName(CarLayer, "Car");
