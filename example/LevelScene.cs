@@ -112,7 +112,7 @@ public static partial class Scenes
     }
 
     /// The bridge: ground from z -20 to 60 (off its edges the player falls to death), the player at the origin facing +z,
-    /// Crate, Brick (grabable), AmmoBox, Barrel (explosive), DeathTrigger, Car with FuelCan beside it, Spawner at z 45.
+    /// Crate, Brick (grabable), AmmoBox (legacy level only), Barrel (explosive), DeathTrigger, Car with FuelCan beside it, Spawner at z 45.
     static void BuildLevel()
     {
         Managers();
@@ -131,10 +131,15 @@ public static partial class Scenes
 
         GameObject brick = Solid("Brick", w, new Vector3(-1, 0.15f, 2), Vector3.one * 0.3f, typeof(Rigidbody), typeof(Grabable));
         GameObject fuel = Solid("FuelCan", w, new Vector3(4.5f, 0.25f, 12), new Vector3(0.3f, 0.5f, 0.2f), typeof(Rigidbody), typeof(RE2Fuel), typeof(Grabable));
-        GameObject ammo = Solid("AmmoBox", w, new Vector3(-3, 0.25f, 6), Vector3.one * 0.5f, typeof(Ammo));
-        ammo.GetComponent<Ammo>().ammoCount = 30;
         GameObject death = Solid("DeathTrigger", w, new Vector3(0, 0.5f, -12), new Vector3(6, 1, 4), typeof(DeathTrigger));
-        ammo.GetComponent<BoxCollider>().isTrigger = death.GetComponent<BoxCollider>().isTrigger = true;
+        death.GetComponent<BoxCollider>().isTrigger = true;
+        if (LegacyLevel)
+        {
+            // The ammo pickup fills the legacy gun in hand; the current weapons have none.
+            GameObject ammo = Solid("AmmoBox", w, new Vector3(-3, 0.25f, 6), Vector3.one * 0.5f, typeof(Ammo));
+            ammo.GetComponent<Ammo>().ammoCount = 30;
+            ammo.GetComponent<BoxCollider>().isTrigger = true;
+        }
         Solid("Barrel", w, new Vector3(8, 0.6f, 22), new Vector3(0.8f, 1.2f, 0.8f), typeof(Explosive)).tag = "Metal";
         foreach (GameObject go in new[] { crate, brick, fuel })
             go.GetComponent<Useable>().iconStandalone = go.GetComponent<Useable>().iconMobile = new Texture2D(64, 64) { name = "UseIcon" };

@@ -13,10 +13,10 @@ public class Ammo : MonoBehaviour
 			// Taken only when below the cap; the total is clamped to knowAllBullets.
 			if (ws.allBullets < ws.knowAllBullets)
 			{
-				ws.allBullets += ammoCount;
+				ws.AllBullets += ammoCount;
 				if(ws.allBullets > ws.knowAllBullets)
 				{
-					ws.allBullets = ws.knowAllBullets;
+					ws.AllBullets = ws.knowAllBullets;
 				}
 				Destroy(this.gameObject);
 			}

@@ -420,7 +420,6 @@ public class WeaponShoot : MonoBehaviour
                 Debug.Log("shooting");
                 if (meleeAttack || isMeleeWeaponOnly)
                 {
-                    meleeAttack = false;
                     Debug.Log("melee shooting");
                     // Melee reaches only 3 units, whatever shootRange is.
                     rayLength = 3;
@@ -513,7 +512,7 @@ public class WeaponShoot : MonoBehaviour
                         Instantiate(impactOther, hit.point, Quaternion.LookRotation(hit.normal));
                     }
                 }
-                
+                meleeAttack = false;
             }
             yield return null;
         }

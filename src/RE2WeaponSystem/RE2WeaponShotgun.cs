@@ -42,8 +42,13 @@ public class RE2WeaponShotgun : RE2Weapon {
             AudioSource reloadObj;
             SoundManager.PlayRandomClip(AudioSettings.ReloadSounds, transform.position, out reloadObj);
 			// A shell counts only after its animation plus 0.1 s, so interrupting keeps shells
-			// already loaded.
-			yield return new WaitForSeconds(shootGunSettings.oneShotReload.length + 0.1f); 
+			// already loaded; firing meanwhile breaks the reload off (OnShootBegin stops it).
+			float loaded = Time.time + shootGunSettings.oneShotReload.length + 0.1f;
+			while (Time.time < loaded)
+			{
+				if (InputManager.fire && weaponSettings.CanShoot) { State = RE2WeaponStates.Shoot; yield break; }
+				yield return null;
+			}
 			weaponSettings.ReloadOne();
 		}
         AudioSource endReloadObj;
