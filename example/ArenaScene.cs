@@ -1,4 +1,5 @@
-// The arena scene: waves of zombies and bone monsters around the player, the weapon box (the wave HUD is the canvas's ArenaUI).
+// The arena scene: waves of zombies and bone monsters around the player, the weapon box, a companion;
+// the wave HUD is the canvas's ArenaUI.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,9 +16,8 @@ public static partial class Scenes
         GameObject player = Player(Vector3.zero);
         JoinHud(gui, player);
 
-        // The controller spawns the waves through the spawners' CreateEnemy; the spawners hold no supply of
-        // their own (zombieLeft 0), so their own radius spawning stays off.
-        // The canvas's ArenaUI wants the controller awake before it; the spawners want the player.
+        // The controller spawns the waves through the spawners' CreateEnemy; the spawners hold no supply of their
+        // own (zombieLeft 0). The canvas's ArenaUI wants the controller awake before it, the spawners the player.
         GameObject arena = Node("Arena", null, typeof(ArenaController), typeof(RE2EnemyCulling));
         GameObject spawns = Node("Spawns");
         ArenaController ac = arena.GetComponent<ArenaController>();
@@ -33,7 +33,7 @@ public static partial class Scenes
             Spawner("BoneMonsterSpawn0", spawns, new Vector3(25f, 0f, 25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")),
             Spawner("BoneMonsterSpawn1", spawns, new Vector3(-25f, 0f, -25f), BoneMonsterPrefab, EnemyInfo("BoneMonster")) };
 
-        // The weapon box: using it (its icon or the use key in front of it) refills every weapon's reserve.
+        // The weapon box, right of the player: using it (its icon, or the use key facing it) refills every reserve.
         GameObject box = Node("ArenaWeaponBox", null, typeof(BoxCollider), typeof(Animation), typeof(Useable), typeof(ArenaWeaponBox));
         box.transform.position = new Vector3(2.5f, 0.5f, 0f);
         box.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1.5f);

@@ -40,7 +40,9 @@ public static partial class Scenes
         ZombieInfo ex = Info("ExplosiveZombie", zombie, 50, 30, 2f, 1.5f, 15f);
         ex.explosive = true;
         ex.eSettings = new ZombieInfo.ExplosiveSettings { health = 10f, explosionForce = 80f, radius = 5f };
-        Info("BoneMonster", bone, 200, 20, 0.5f, 2f, 30f).moveSpeed = 2f;
+        // The bone monster's attackSpeed is both its melee delay (s) and its shots per second.
+        Info("BoneMonster", bone, 200, 15, 1f, 2f, 30f);
+        // Legacy kinds walk by moveSpeed, not root motion (the placeholder clips carry none).
         Info("LegacyZombie", legacy, 100, 10, 1f, 1.5f, 15f);
         Info("LegacyBoneMonster", legacyBone, 200, 20, 1f, 2f, 20f);
 
@@ -136,7 +138,6 @@ public static partial class Scenes
         col.center = Vector3.up;
         col.radius = 0.4f;
         root.GetComponent<Rigidbody>().isKinematic = true;
-        root.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
     }
 
     static GameObject Model(string name, string states, params string[] transitions)

@@ -59,11 +59,11 @@ public class Spawn : MonoBehaviour {
 			if (!spawn || zombieLeft <= 0) {
 				// Survival is won only when this zone's count is exactly 0 and no zombie is left
 				// alive.
-				if (survival == true && zombieLeft == 0 && Zombie.zombies.Count == 0) {
+				if (survival == true && zombieLeft == 0 && (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) == 0) {
 					PlayerHealth.Instance.YouWinBitch ();
 					GUICTRL.Instance.game.OnWin ();
 				}
-			} else if (enemyCount > Zombie.zombies.Count || ignoreLimits) {   
+			} else if (enemyCount > (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) || ignoreLimits) {   
 				//Spawn zimbie
 				if (EnemyMode) {
 					CreateEnemy (FindNearestSpawnPoint ());

@@ -229,7 +229,7 @@ public class Zombie : NavMeshWalker {
 	protected override bool Turn (float aimRotation)	
 	{
 		// Takes away the yaw the animation already turned this frame so it is not applied twice.
-		eulerRotation.y -= rmHndlr.deltaRotation.eulerAngles.y;
+		if(rma) eulerRotation.y -= rmHndlr.deltaRotation.eulerAngles.y;
 		
 		eulerRotation.y = Mathf.SmoothDampAngle(eulerRotation.y, aimRotation, ref rotationVelocity, 0.3F); //some rotation changes
 
@@ -346,7 +346,7 @@ public class Zombie : NavMeshWalker {
 		if(!inited)
 			return;
 		
-		target = tmpTarget;
+		if(!target) target = tmpTarget;
 		
 		// Every idleDelay seconds, 5 s, the wander point moves up to 5 units away on each axis;
 		// between moves the zombie walks toward it.

@@ -82,6 +82,7 @@ public class ZombiesAutoAim : MonoBehaviour {
 	IEnumerator Targeting(VisibleZombie vz)
 	{
 		// Stops once the player's yaw is within 1 degree of the direction to the zombie.
+		position = vz.centre.position - player.position;
 		while(Mathf.Abs(player.rotation.eulerAngles.y - Quaternion.LookRotation(position,Vector3.up).eulerAngles.y)>1f)
 		{
 			if(targeted == true)
