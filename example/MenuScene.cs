@@ -49,8 +49,8 @@ public static partial class Scenes
             RE2ExperienceBalanceSheet sheet = Host.MakeAsset(ScriptableObject.CreateInstance<RE2ExperienceBalanceSheet>());
             sheet.name = "ExperienceBalanceSheet";
             sheet.levels = new RE2ExperienceBalanceSheet.RE2ExperienceLevel[12];
-            for (int i = 0; i < sheet.levels.Length; i++)   // EXP to leave level i: 100, 300, 600, 1000...
-                sheet.levels[i] = new RE2ExperienceBalanceSheet.RE2ExperienceLevel { criteria = 50 * (i + 1) * (i + 2), revards = new RE2Item[0] };
+            for (int i = 0; i < sheet.levels.Length; i++)   // EXP to reach level i: 0, 100, 300, 600...
+                sheet.levels[i] = new RE2ExperienceBalanceSheet.RE2ExperienceLevel { criteria = 50 * i * (i + 1), revards = new RE2Item[0] };
             game.expSheet = sheet;
             game.Elements = new[] {
                 new RE2Element { name = "Map", icon = Icon("Map"), collectedFromStart = true },

@@ -26,8 +26,8 @@ public class RE2CarInterface : MonoBehaviour {
         }
         else
         {
-            GUICTRL.Instance.game.weaponChooseButton.SetActive(true);
-            GUICTRL.Instance.game.controlButtons.SetActive(true);
+            GUICTRL.Instance.game.weaponChooseButton.SetActive(!GUICTRL.Instance.game.legacyWeaponUI);
+            GUICTRL.Instance.game.controlButtons.SetActive(!InputManager.useMouse);
         }
     }
 }

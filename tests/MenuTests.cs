@@ -220,8 +220,8 @@ public class MenuTests
         Host.Step();
         RE2UIProgressPanel panel = Object.FindObjectOfType<RE2UIProgressPanel>();
         Assert.Equal("Level 2", panel.levelText.text);
-        Assert.Equal("150/600", panel.expText.text);
-        Assert.Equal(0.25f, panel.expSlider.value, 3);
+        Assert.Equal("150/300", panel.expText.text);
+        Assert.Equal(0.5f, panel.expSlider.value, 3);
         Assert.Equal("Money: 250", panel.moneyText.text);
         Assert.Equal("Kills: 7", panel.killsText.text);
         Assert.Equal("Deaths: 2", panel.deathsText.text);

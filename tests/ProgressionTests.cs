@@ -32,4 +32,43 @@ public class ProgressionTests
         Assert.Equal(550, manager.EXP);
         Assert.Equal(RE2GameManager.Level + 1, manager.expSheet.GetLevelByExp(manager.EXP));
     }
+
+    [Fact]
+    public void CollectedElementsAndTheFirstManagerOutliveSceneLoads()
+    {
+        Scenes.Register();
+        Host.LoadScene(Scenes.Level);
+        Host.Step();
+        RE2GameManager manager = RE2GameManager.Instance;
+        manager.HandleElement(1);
+        manager.Elements[0].collected = false;
+        GameObject second = Host.Create("SecondManager");
+        second.AddComponent<RE2GameManager>();
+        Host.Step();
+        Assert.False(second);
+        Host.LoadScene(Scenes.Menu);
+        Host.Step();
+        Assert.Same(manager, RE2GameManager.Instance);
+        Assert.Single(Object.FindObjectsOfType<RE2GameManager>());
+        Assert.True(manager.Elements[0].collected);   // collected from the start: cannot be unset
+        Assert.True(manager.Elements[1].collected);
+        Assert.False(manager.Elements[2].collected);
+    }
+
+    [Fact]
+    public void TheLevelRisesWhereTheProgressPanelPutsTheNextThreshold()
+    {
+        Scenes.Register();
+        Host.LoadScene(Scenes.Menu);
+        Host.Step(2);
+        Program.Run("click ProgressButton");
+        RE2UIProgressPanel panel = Object.FindObjectOfType<RE2UIProgressPanel>();
+        RE2GameManager.Instance.HandleLevelComletion(0, 50);
+        Host.Step();
+        Assert.Equal("Level 1 50/100", panel.levelText.text + " " + panel.expText.text);
+        Assert.Equal(RE2GameManager.Level + 1, RE2GameManager.Instance.expSheet.GetLevelByExp(50));
+        RE2GameManager.Instance.HandleLevelComletion(0, 100);
+        Host.Step();
+        Assert.Equal("Level 2 150/300", panel.levelText.text + " " + panel.expText.text);
+    }
 }

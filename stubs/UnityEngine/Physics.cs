@@ -409,6 +409,7 @@ namespace UnityEngine
                     Collider a = cols[i], b = cols[j];
                     Rigidbody ra = bodyOf[a], rbb = bodyOf[b];
                     if (ra != null && ra == rbb) continue;
+                    if (a is WheelCollider || b is WheelCollider) continue;   // wheels raise no contact messages
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool bodied = ra != null || rbb != null || (trigger && (a is CharacterController || b is CharacterController));
                     if (!bodied || LayersIgnored(a.gameObject.layer, b.gameObject.layer)) continue;
