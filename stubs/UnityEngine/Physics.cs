@@ -220,14 +220,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (kinematic) return;
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingVelocity += force / m * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: pendingVelocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: pendingVelocity += force / m; break;
-                default: pendingVelocity += force; break;
-            }
+            pendingVelocity += VelocityChange(force, mode);
             sleeping = false;
         }
 
@@ -235,15 +228,20 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (kinematic) return;
+            pendingAngular += VelocityChange(torque, mode);
+            sleeping = false;
+        }
+
+        Vector3 VelocityChange(Vector3 v, ForceMode mode)
+        {
             float m = mass > 0f ? mass : 1f;
             switch (mode)
             {
-                case ForceMode.Force: pendingAngular += torque / m * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: pendingAngular += torque * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: pendingAngular += torque / m; break;
-                default: pendingAngular += torque; break;
+                case ForceMode.Force: return v / m * Time.fixedDeltaTime;
+                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
+                case ForceMode.Impulse: return v / m;
+                default: return v;
             }
-            sleeping = false;
         }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
