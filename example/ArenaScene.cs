@@ -8,6 +8,7 @@ public static partial class Scenes
     static void BuildArena()
     {
         Managers();
+        Spawn.survival = false;   // no survival win here: the arena's spawners hold none of their own
         GameObject ground = Node("Ground", null, typeof(BoxCollider));
         ground.tag = "Location";
         ground.transform.position = new Vector3(0f, -0.5f, 0f);

@@ -52,6 +52,7 @@ public static partial class Scenes
         projectile.GetComponent<SphereCollider>().radius = 0.25f;
         projectile.GetComponent<Rigidbody>().isKinematic = true;
         projectile.GetComponent<Rigidbody>().useGravity = false;
+        projectile.layer = 2;   // Ignore Raycast: the player's shots pass it on their way to the monster
         Host.MakeAsset(projectile);
 
         EnemyPrefab = Host.MakeAsset(Enemy("Enemy", typeof(RE2EnemyController), EnemyInfo("Zombie")));

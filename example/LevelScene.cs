@@ -112,7 +112,8 @@ public static partial class Scenes
     }
 
     /// The bridge: ground from z -20 to 60 (off its edges the player falls to death), the player at the origin facing +z,
-    /// Crate, Brick (grabable), AmmoBox (legacy level only), Barrel (explosive), DeathTrigger, Car with FuelCan beside it, Spawner at z 45.
+    /// Crate, Brick (grabable), AmmoBox (legacy level only), Barrel (explosive), CarKeys (element 1), DeathTrigger, Car with FuelCan
+    /// beside it, Spawner at z 45 (survival: won when all its enemies are gone). Episode_2_Forest is built the same.
     static void BuildLevel()
     {
         Managers();
@@ -141,11 +142,15 @@ public static partial class Scenes
             ammo.GetComponent<BoxCollider>().isTrigger = true;
         }
         Solid("Barrel", w, new Vector3(8, 0.6f, 22), new Vector3(0.8f, 1.2f, 0.8f), typeof(Explosive)).tag = "Metal";
-        foreach (GameObject go in new[] { crate, brick, fuel })
+        // A collectable element (1, the car keys), wired the way the crate is.
+        GameObject keys = Solid("CarKeys", w, new Vector3(-4, 0.1f, 8), new Vector3(0.2f, 0.1f, 0.2f), typeof(Useable));
+        keys.GetComponent<Useable>().onUse.AddPersistentListener(() => RE2GameManager.Instance.HandleElement(1));
+        foreach (GameObject go in new[] { crate, brick, fuel, keys })
             go.GetComponent<Useable>().iconStandalone = go.GetComponent<Useable>().iconMobile = new Texture2D(64, 64) { name = "UseIcon" };
 
         Spawn spawn = Node("Spawner", w, typeof(Spawn)).GetComponent<Spawn>();
         spawn.transform.position = new Vector3(0, 0, 45);
+        Spawn.survival = true;   // a campaign level is won by outliving its spawner; the arena switches it off
         spawn.rootObj = EnemyPrefab;
         spawn.infoList = new List<ZombieInfo> { EnemyInfo("Zombie"), EnemyInfo("FastZombie"), EnemyInfo("ExplosiveZombie") };
         spawn.zombieLeft = 6;
@@ -177,7 +182,8 @@ public static partial class Scenes
         re2.useable = car.GetComponent<Useable>();
         re2.useable.iconStandalone = re2.useable.iconMobile = new Texture2D(64, 64) { name = "CarIcon" };
         re2.useable.onUse.AddPersistentListener(() => re2.EnterCar());
-        GameObject body = Solid("Body", car.transform, new Vector3(0, 1, 0), new Vector3(2, 1, 4), typeof(MeshRenderer));
+        // Up to 2.3 m: it holds the driver's grab mount (about 2.1 m), where the bone monster's projectiles home.
+        GameObject body = Solid("Body", car.transform, new Vector3(0, 1.4f, 0), new Vector3(2, 1.8f, 4), typeof(MeshRenderer));
         body.layer = CarLayer;
         body.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "CarPaint" };
         foreach (Vector3 p in new[] { new Vector3(-0.9f, 0.4f, 1.4f), new Vector3(0.9f, 0.4f, 1.4f), new Vector3(-0.9f, 0.4f, -1.4f), new Vector3(0.9f, 0.4f, -1.4f) })

@@ -63,7 +63,7 @@ public static partial class Scenes
             levels.menuLevelName = Menu;
             levels.campaingLevels = new[] {
                 new LevelInfo { name = "Episode 1: Bridge", techName = Level, cutsceneTechName = Cutscene, image = Icon(Level) },
-                new LevelInfo { name = "Episode 2: Forest", techName = "Episode_2_Forest", cutsceneTechName = "", image = Icon("Episode_2_Forest") },
+                new LevelInfo { name = "Episode 2: Forest", techName = Level2, cutsceneTechName = "", image = Icon(Level2) },
                 new LevelInfo { name = "Episode 3: City", techName = "Episode_3_City", cutsceneTechName = "", image = Icon("Episode_3_City") } };
             levels.arenaLevels = new[] { new LevelInfo { name = "Arena 1: Parking", techName = Arena, cutsceneTechName = "", image = Icon(Arena) } };
         }

@@ -9,6 +9,7 @@ public static partial class Scenes
     public const string Menu = "Menu";
     public const string Cutscene = "Episode_1_Bridge_Cutscene_Start";
     public const string Level = "Episode_1_Bridge";
+    public const string Level2 = "Episode_2_Forest";
     public const string Arena = "Arena_1";
     // The project's layers as the code names and numbers them (RagDollManager sets 9 and 15).
     public const int EnemyLayer = 8, RagdollLayer = 9, CarLayer = 10, NoCollisionsLayer = 15;
@@ -29,6 +30,7 @@ public static partial class Scenes
         Host.RegisterScene(Menu, BuildMenu);
         Host.RegisterScene(Cutscene, BuildCutscene);
         Host.RegisterScene(Level, BuildLevel);
+        Host.RegisterScene(Level2, BuildLevel);   // the second campaign level: the same ground and spawner
         Host.RegisterScene(Arena, BuildArena);
     }
 

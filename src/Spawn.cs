@@ -61,7 +61,8 @@ public class Spawn : MonoBehaviour {
 				// alive.
 				if (survival == true && zombieLeft == 0 && (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) == 0) {
 					PlayerHealth.Instance.YouWinBitch ();
-					GUICTRL.Instance.game.OnWin ();
+					if (GUICTRL.Instance.game.State != GUIGame.GameStates.GameEnd)
+						GUICTRL.Instance.game.OnWin ();
 				}
 			} else if (enemyCount > (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) || ignoreLimits) {   
 				//Spawn zimbie

@@ -92,6 +92,10 @@ public class EnemyTests
         Assert.True(Vector3.Distance(monster.transform.position, player.transform.position) > 3f);   // out of reach: a projectile
         Assert.InRange(player.currentHealth, 84.9f, 85.2f);
         Assert.True(Played("bone_scream") > 0);
+        // The projectile that hit stays at the player's face; the player's shot passes it to the monster.
+        Program.Run("key Fire1 down");
+        Program.Run("key Fire1 up");
+        Assert.True(monster.health < 200);
 
         monster.TakeDamage(101);
         Host.Step();
@@ -118,6 +122,7 @@ public class EnemyTests
         for (int i = 0; i < 500 && car.health > 299f; i++)
             Host.Step();
         Assert.Equal(297.7f, car.health, 3);   // a tenth of the monster's 15
+        Assert.Contains("Particle collision: Body", Host.Log);   // its projectile, homing on the driver's mount
         Assert.Equal(100f, player.currentHealth);
         Object.Destroy(Object.FindObjectOfType<RE2EnemyBoneMonster>().gameObject);
         Host.RunSeconds(2f);

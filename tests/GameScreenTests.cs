@@ -1,4 +1,5 @@
 // Jobs 8-9: pause and end; restart, menu and next level, driven through the example's level scene.
+using System.Linq;
 using RE2WeaponSystem;
 using UnityEngine;
 using Xunit;
@@ -15,14 +16,14 @@ public class GameScreenTests
 
     static void Press(string key) { MenuTests.Press(key); }
 
-    /// The survival win as the level's spawner gives it: nothing left to spawn and the player within its radius.
+    /// The survival win as the level's spawner gives it (the level switches survival on): nothing left to spawn and the
+    /// player within its radius.
     static void Win()
     {
         Spawn spawn = Object.FindObjectOfType<Spawn>();
         spawn.radius = 100;
         spawn.zombieLeft = 0;
-        Spawn.survival = true;
-        try { Host.Step(2); } finally { Spawn.survival = false; }
+        Host.Step(2);
     }
 
     [Fact]
@@ -120,9 +121,11 @@ public class GameScreenTests
         Assert.False(game.winGameWidget.gameObject.activeSelf);
 
         game = Level();
+        int logged = Host.Log.Count;
         Win();
         Assert.Equal(GUIGame.GameStates.GameEnd, game.State);
         Host.RunSeconds(1.1f);
+        Assert.Single(Host.Log.Skip(logged));   // the win is given once, not every physics step
         Assert.True(game.winGameWidget.gameObject.activeSelf);
         Assert.False(game.endGameWidget.gameObject.activeSelf);
     }

@@ -180,9 +180,13 @@ public class MenuTests
         Assert.True(tv.playButton.activeSelf);
         Assert.False(tv.comingSoon.activeSelf);
 
-        // A level without a cutscene loads its own scene (not registered here: the engine reports it).
+        // A level without a cutscene loads its own scene.
         Program.Run("click CampaignPlayButton");
-        Assert.Contains(Host.Log, l => l.Contains("'Episode_2_Forest' couldn't be loaded"));
+        Host.Step(2);
+        Assert.Equal(Scenes.Level2, Application.loadedLevelName);
+        Assert.Equal(GUICTRL.GUIStates.Game, GUICTRL.Instance.State);
+        Menu();
+        Program.Run("click CampaignButton");
         RE2SaveManager.Instance.hasGameToLoad = true;
         Program.Run("click LevelButton(Clone) 0");
         Program.Run("click CampaignPlayButton");

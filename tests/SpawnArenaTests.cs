@@ -20,29 +20,24 @@ public class SpawnArenaTests
     {
         PlayerHealth player = EnemyTests.Level();
         GUIGame game = GUICTRL.Instance.game;
-        Spawn.survival = true;
-        try
-        {
-            Host.RunSeconds(1f);
-            Assert.Empty(RE2EnemyBase.Zombies);   // 45 away, radius 20
-            player.transform.position = new Vector3(0f, 0f, 30f);
-            List<Vector3> spawnedAt = new List<Vector3>();
-            for (int i = 0; i < 8; i++, Host.Step())
-                spawnedAt.AddRange(RE2EnemyBase.Zombies.Skip(spawnedAt.Count).Select(e => e.transform.position));
-            Assert.Equal(6, spawnedAt.Count);
-            Assert.Equal(0, Object.FindObjectOfType<Spawn>().zombieLeft);
-            // Half of its three points, the two nearest the player: (-5, 0, 45) and (5, 0, 45), plus up to 1 each way.
-            Assert.All(spawnedAt, p => Assert.True(Mathf.Abs(Mathf.Abs(p.x) - 5f) <= 1.001f && Mathf.Abs(p.z - 45f) <= 1.001f));
-            Assert.Equal(GUIGame.GameStates.Normal, game.State);
-            KillAll();
-            Host.RunSeconds(9.8f);
-            Assert.Equal(GUIGame.GameStates.Normal, game.State);   // the bodies lie there for 10 s
-            Host.RunSeconds(0.4f);
-            Assert.Equal(GUIGame.GameStates.GameEnd, game.State);
-            Host.RunSeconds(1.1f);
-            Assert.True(game.winGameWidget.gameObject.activeSelf);
-        }
-        finally { Spawn.survival = false; }
+        Host.RunSeconds(1f);
+        Assert.Empty(RE2EnemyBase.Zombies);   // 45 away, radius 20
+        player.transform.position = new Vector3(0f, 0f, 30f);
+        List<Vector3> spawnedAt = new List<Vector3>();
+        for (int i = 0; i < 8; i++, Host.Step())
+            spawnedAt.AddRange(RE2EnemyBase.Zombies.Skip(spawnedAt.Count).Select(e => e.transform.position));
+        Assert.Equal(6, spawnedAt.Count);
+        Assert.Equal(0, Object.FindObjectOfType<Spawn>().zombieLeft);
+        // Half of its three points, the two nearest the player: (-5, 0, 45) and (5, 0, 45), plus up to 1 each way.
+        Assert.All(spawnedAt, p => Assert.True(Mathf.Abs(Mathf.Abs(p.x) - 5f) <= 1.001f && Mathf.Abs(p.z - 45f) <= 1.001f));
+        Assert.Equal(GUIGame.GameStates.Normal, game.State);
+        KillAll();
+        Host.RunSeconds(9.8f);
+        Assert.Equal(GUIGame.GameStates.Normal, game.State);   // the bodies lie there for 10 s
+        Host.RunSeconds(0.4f);
+        Assert.Equal(GUIGame.GameStates.GameEnd, game.State);
+        Host.RunSeconds(1.1f);
+        Assert.True(game.winGameWidget.gameObject.activeSelf);
         Assert.Empty(Host.Exceptions);
     }
 
