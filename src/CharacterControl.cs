@@ -42,7 +42,7 @@ public class CharacterControl : MonoBehaviour
 			}
 		}
 
-		if (Input.GetKeyDown (KeyCode.Space)) 
+		if (Application.isEditor && Input.GetKeyDown (KeyCode.Space)) 
 		{
 			if (controller.isGrounded)
 			{

@@ -79,6 +79,8 @@ public class GUIMenu : MonoBehaviour {
   }
 
   void Play() {
+    // Starting from the menu means no saved game is loaded, as in the campaign picker.
+    RE2SaveManager.Instance.hasGameToLoad = false;
     GUICTRL.Instance.LoadLevel("Episode_1_Bridge_Cutscene_Start");
   }
 

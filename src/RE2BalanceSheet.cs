@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Experience thresholds per level; levels[n].criteria is the EXP needed to reach level n.
+/// Experience thresholds per level; levels[n].criteria is the EXP needed to leave level n.
 /// </summary>
 public class RE2BalanceSheet : ScriptableObject
 {

@@ -71,9 +71,8 @@ public class VisibleZombie : MonoBehaviour
                  }
              }
 
-             // This is the angle between the two position vectors as seen from the world origin,
-             // not a view angle.
-             Angle = Vector3.Angle(player.position, transform.position);
+             // The view angle: between the player's facing and the direction to this zombie.
+             Angle = Vector3.Angle(player.forward, transform.position - player.position);
              distanse = Vector3.Distance(player.position,transform.position);
 
             if (distanse > 50f && !outDistanse)

@@ -85,6 +85,8 @@ public class LegacyZombieTests
         Assert.Same(player.transform, far.target);
         Assert.False(deaf.playerSpoted);
 
+        // Seen from the world's origin the two positions lie far apart; from the player's facing, within its view.
+        player.transform.position = new Vector3(0f, 0f, -3f);
         Zombie near = Legacy(Scenes.LegacyZombiePrefab, new Vector3(7f, 0f, 12f));
         Host.Step(3);
         Assert.Equal(0f, player.transform.eulerAngles.y);

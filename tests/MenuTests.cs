@@ -239,6 +239,10 @@ public class MenuTests
     public void ShopBuysWhenLevelAndMoneyAllowEquipsAndTheLoadoutLoadsBack()
     {
         Menu();
+        Host.LoadScene(Scenes.Level);   // a level played leaves its loadout saved
+        Host.Step(2);
+        Host.LoadScene(Scenes.Menu);
+        Host.Step(2);
         RE2GameManager.Money = 2000;
         Program.Run("click ShopButton");
         RE2WeaponChooser chooser = Object.FindObjectOfType<RE2WeaponChooser>();
@@ -273,6 +277,15 @@ public class MenuTests
         Host.Step(2);
         Assert.Same(minigun, RE2WeaponSystem.RE2WeaponSystem.Instance.selectedWeapons[4]);
         Assert.True(Scenes.Dummies.Find(d => d.weaponPrefab == minigun).bought);
+
+        // Play from the menu starts with the new loadout, not the saved one.
+        Program.Run("click PlayButton");
+        Host.Step(2);
+        Program.Run("click SkipButton");
+        Host.Step(2);
+        Program.Run("click WeaponChooseButton");
+        Program.Run("click WeaponSlot4");
+        Assert.Equal("minigun(Clone)", RE2WeaponManager.instance.currentWeapon.name);
     }
 
     [Fact]

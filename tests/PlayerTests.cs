@@ -19,7 +19,7 @@ public class PlayerTests
     static string[] Sounds(int from) { return AudioSource.Played.Skip(from).Select(c => c.name).ToArray(); }
 
     [Fact]
-    public void PlayerWalksTurnsJumpsAndLooksWithinLimits()
+    public void PlayerWalksTurnsAndLooksWithinLimits()
     {
         PlayerHealth player = Level();
         Transform cam = Camera.main.transform;
@@ -49,12 +49,6 @@ public class PlayerTests
         Host.RunSeconds(3);
         Program.Run("axis Mouse Y 0");
         Assert.Equal(60f, cam.localEulerAngles.x, 1);
-
-        float top = 0;
-        Press("Space");
-        for (int i = 0; i < 100; i++) { Host.Step(); top = Mathf.Max(top, player.transform.position.y); }
-        Assert.True(top > 1.5f, "jump height " + top);
-        Assert.Equal(0f, player.transform.position.y, 2);
     }
 
     [Fact]

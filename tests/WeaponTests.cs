@@ -200,9 +200,10 @@ public class WeaponTests
     public void RocketLeavesAfterItsDelaySteersToTheAimAndExplodes()
     {
         Level();
-        Equip(4);
+        RE2Weapon rpg = Equip(4);
         Explosive ahead = Target(new Vector3(0, 1.6f, 15)), aside = Target(new Vector3(5, 1.6f, 12));
         PlayerTests.Press("Fire1");
+        Assert.Equal(new[] { 0, 5 }, Ammo(rpg));
         Host.Step(5);
         Assert.False(Object.FindObjectOfType<RE2WeaponRocketLauncherRocket>());
         Host.Step(10);
@@ -214,6 +215,8 @@ public class WeaponTests
         Assert.Equal(1000f, ahead.health);
         Assert.InRange(aside.health, 900f, 999f);
         Assert.True(Shown("Explosion"));
+        Assert.True(Until(() => Ammo(rpg)[0] == 1, 200));   // reloaded from the reserve
+        Assert.Equal(4, Ammo(rpg)[1]);
     }
 
     [Fact]

@@ -16,6 +16,7 @@ public class RE2WeaponRocketLauncher : RE2Weapon {
 	
 	protected override void OnShootBegin()
 	{
+		weaponSettings.Shoot();
 		StartCoroutine(SpawnRocket());
 	}
 

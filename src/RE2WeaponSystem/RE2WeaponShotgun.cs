@@ -42,19 +42,15 @@ public class RE2WeaponShotgun : RE2Weapon {
             AudioSource reloadObj;
             SoundManager.PlayRandomClip(AudioSettings.ReloadSounds, transform.position, out reloadObj);
 			// A shell counts only after its animation plus 0.1 s, so interrupting keeps shells
-			// already loaded; firing meanwhile breaks the reload off (OnShootBegin stops it).
-			float loaded = Time.time + shootGunSettings.oneShotReload.length + 0.1f;
-			while (Time.time < loaded)
-			{
-				if (InputManager.fire && weaponSettings.CanShoot) { State = RE2WeaponStates.Shoot; yield break; }
-				yield return null;
-			}
+			// already loaded.
+			yield return new WaitForSeconds(shootGunSettings.oneShotReload.length + 0.1f); 
 			weaponSettings.ReloadOne();
 		}
         AudioSource endReloadObj;
         SoundManager.PlayRandomClip(AudioSettings.EndReloadSounds, transform.position, out endReloadObj);;
         animationSettings.anim.Play(shootGunSettings.endReload.name);;
         yield return new WaitForSeconds(shootGunSettings.endReload.length);;
+		oneShotReloadCoroutine = null;
 		State = RE2WeaponStates.Idle;
 	}
 
@@ -71,6 +67,16 @@ public class RE2WeaponShotgun : RE2Weapon {
 	{
 		if(oneShotReloadCoroutine != null)
 			StopCoroutine(oneShotReloadCoroutine);
+		oneShotReloadCoroutine = null;
+	}
+
+	/// <summary>
+	/// Fire with a shell in the clip breaks a shell-by-shell reload off into a shot.
+	/// </summary>
+	protected override void PostUpdate()
+	{
+		if (oneShotReloadCoroutine != null && State == RE2WeaponStates.Reloading && InputManager.fire && weaponSettings.CanShoot)
+			State = RE2WeaponStates.Shoot;
 	}
 }
 }
