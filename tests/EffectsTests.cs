@@ -27,7 +27,7 @@ public class EffectsTests
         LineRenderer line = Scenes.Node("Laser", cam.Find("Hands"), typeof(LineRenderer), typeof(Laser)).GetComponent<LineRenderer>();
         cam.localRotation = Quaternion.Euler(30, 0, 0);   // down onto the bridge, 1.6 / tan 30° ahead
         Host.Step(2);
-        Vector3 hit = new Vector3(0, 0, 1.6f * Mathf.Sqrt(3));
+        Vector3 hit = new Vector3(0, 0, 1.6f * System.MathF.Sqrt(3));
         Assert.True(Vector3.Distance(hit + (cam.position - hit) * 0.01f, point.transform.position) < 0.001f);
         Assert.Equal(point.transform.position, line.GetPosition(1));
         Assert.Equal(line.transform.position, line.GetPosition(0));
@@ -111,7 +111,8 @@ public class EffectsTests
         Host.RunSeconds(0.5f);
         Assert.False(hits);   // within 2.5 of the wall
         Assert.Contains("Hit: Wall", Host.Log);
-        Assert.True(Vector2.Distance(new Vector2(-50, 0), tween.anchoredPosition) < 0.01f);   // a third of the width, half way
+        Assert.Equal(-50f, tween.anchoredPosition.x, 2);   // a third of the width, half way
+        Assert.Equal(0f, tween.anchoredPosition.y, 2);
         Host.Step();
         Vector3 k = flash.localScale;   // from the base each frame: x, y and z by one factor, x by a second one too
         Assert.InRange(k.z, 0.9f, 1.1f);
@@ -152,15 +153,15 @@ public class EffectsTests
 
         GameObject tools = Scenes.Node("DebugTools", null, typeof(TestEventSender), typeof(TestEventListener));
         Scenes.Wake(tools);
-        tools.SendMessage("SendEvent");
+        tools.SendMessage("SendEvent", null, SendMessageOptions.RequireReceiver);
         Assert.DoesNotContain("TestEvent Fired", Host.Log);   // the Debugger made on demand keeps quiet
         Debugger debugger = Scenes.Node("Debugger", null, typeof(Debugger)).GetComponent<Debugger>();
         Scenes.Wake(debugger.gameObject);
-        tools.SendMessage("SendEvent");
+        tools.SendMessage("SendEvent", null, SendMessageOptions.RequireReceiver);
         Assert.Contains("TestEvent Fired", Host.Log);
         tools.GetComponent<TestEventListener>().enabled = false;
         Host.Log.Clear();
-        tools.SendMessage("SendEvent");
+        tools.SendMessage("SendEvent", null, SendMessageOptions.RequireReceiver);
         Assert.Equal(new[] { "Ono proizoshlo!!1" }, Host.Log);
         Debugger.Inst.Line(Vector3.zero, Vector3.up);
         debugger.debugLine = false;

@@ -17,7 +17,7 @@ public class UseGrabTests
         Transform cam = Camera.main.transform;
         Vector3 d = point - cam.position;
         PlayerHealth.Instance.transform.rotation = Quaternion.LookRotation(new Vector3(d.x, 0, d.z));
-        cam.localRotation = Quaternion.Euler(-Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg, 0, 0);
+        cam.localRotation = Quaternion.Euler(-System.MathF.Atan2(d.y, System.MathF.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg, 0, 0);
     }
 
     [Fact]

@@ -1,14 +1,10 @@
-// Stand-in for the analytics service (SafeAnalytics): events are recorded in a list and logged, never sent.
-using System.Collections.Generic;
+// Stand-in for the analytics service (SafeAnalytics): events are logged, never sent.
 using UnityEngine;
 
 public static class SafeAnalytics
 {
-    public static readonly List<string> Events = new List<string>();
-
     public static void ButtonClick(string button)
     {
-        Events.Add(button);
         Debug.Log("Analytics: " + button);
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine {
   public class Object {
@@ -37,14 +36,8 @@ namespace UnityEngine {
       return copy;
     }
 
-    public static Object Instantiate(Object original) { return Host.Instantiate(original, null, null, null, false); }
-    public static Object Instantiate(Object original, Transform parent) { return Host.Instantiate(original, null, null, parent, false); }
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Instantiate(original, position, rotation, null, true); }
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Host.Instantiate(original, position, rotation, parent, true); }
     public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original, null, null, null, false); }
-    public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Host.Instantiate(original, null, null, parent, false); }
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Host.Instantiate(original, position, rotation, null, true); }
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Host.Instantiate(original, position, rotation, parent, true); }
 
     public static void Destroy(Object obj) { Destroy(obj, 0f); }
     public static void Destroy(Object obj, float t) { if (obj) Host.ScheduleDestroy(obj, t); }
@@ -71,7 +64,6 @@ namespace UnityEngine {
   }
 
   public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-  public enum Space { World, Self }
 
   public class GameObject : Object {
     internal List<Component> components = new List<Component>();
@@ -79,7 +71,6 @@ namespace UnityEngine {
     bool active = true;
     Transform t;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, new Type[0]) { }
     public GameObject(string name, params Type[] types) {
       this.name = name;
@@ -91,14 +82,12 @@ namespace UnityEngine {
     }
 
     public Transform transform { get { return t; } internal set { t = value; } }
-    public GameObject gameObject { get { return this; } }
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public bool activeSelf { get { return active; } }
     public bool activeInHierarchy {
       get { return active && !isAsset && !destroyed && (t.parent == null || t.parent.gameObject.activeInHierarchy); }
     }
-    public bool CompareTag(string tag) { return this.tag == tag; }
 
     public void SetActive(bool value) {
       if (active == value) return;
@@ -129,15 +118,12 @@ namespace UnityEngine {
 
     public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
     public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-    public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
     public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
     public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
     public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
     public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-    public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
     public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
     public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-    public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
     public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
       List<Component> found = new List<Component>();
       Collect(type, includeInactive, found);
@@ -159,19 +145,12 @@ namespace UnityEngine {
       return found.ToArray();
     }
 
-    public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
     public void SendMessage(string methodName, object value, SendMessageOptions options) {
       bool received = false;
       foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
         if (!mb.destroyed) received |= Host.Call(mb, methodName, value, true);
       if (!received && options == SendMessageOptions.RequireReceiver)
         Debug.LogError("SendMessage " + methodName + " has no receiver!");
-    }
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-      SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-      foreach (Transform child in t.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public static GameObject Find(string name) {
@@ -196,26 +175,10 @@ namespace UnityEngine {
     internal virtual void EngineCloned() { }
 
     public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-    public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-    public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-    public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-    public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
     public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-    public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-    public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
     public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-    public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-    public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return gameObject.GetComponentsInChildren(type, includeInactive); }
     public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-    public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
     public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
-    public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
-    public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-    public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-    public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-    public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
   }
 
   public class Behaviour : Component {
@@ -233,26 +196,13 @@ namespace UnityEngine {
   }
 
   public class MonoBehaviour : Behaviour {
-    public static void print(object message) { Debug.Log(message); }
-
     public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-    public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-    public Coroutine StartCoroutine(string methodName, object value) {
-      MethodInfo m = Host.FindMethod(GetType(), methodName, value != null);
-      object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-      return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
-    }
     public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.routine == routine); }
     public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
     public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.methodName == methodName); }
-    public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
     public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-    public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-    public void CancelInvoke() { Host.CancelInvoke(this, null); }
     public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-    public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-    public bool IsInvoking() { return Host.IsInvoking(this, null); }
   }
 
   public class ScriptableObject : Object {
@@ -294,22 +244,20 @@ namespace UnityEngine {
       get { return parentT == null ? localRot : parentT.rotation * localRot; }
       set { localRot = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
     }
-    public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+    public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
     public Vector3 lossyScale {
       get {
         Vector3 p = parentT == null ? Vector3.one : parentT.lossyScale;
         return new Vector3(p.x * scale.x, p.y * scale.y, p.z * scale.z);
       }
     }
-    public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-    public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-    public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+    public Vector3 forward { get { return rotation * Vector3.forward; } }
+    public Vector3 up { get { return rotation * Vector3.up; } }
 
     public Vector3 TransformPoint(Vector3 p) {
       Vector3 local = localPos + localRot * new Vector3(p.x * scale.x, p.y * scale.y, p.z * scale.z);
       return parentT == null ? local : parentT.TransformPoint(local);
     }
-    public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
     public Vector3 InverseTransformPoint(Vector3 p) {
       Vector3 inParent = parentT == null ? p : parentT.InverseTransformPoint(p);
       Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
@@ -317,34 +265,12 @@ namespace UnityEngine {
     }
     static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
     public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-    public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-    public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-    public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
-    public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-    public void Translate(Vector3 translation, Space relativeTo) {
-      position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-    }
-    public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-    public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-    public void Rotate(Vector3 eulers, Space relativeTo) {
-      Quaternion q = Quaternion.Euler(eulers);
-      if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
-    }
-    public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-    public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-    public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-    public void Rotate(Vector3 axis, float angle, Space relativeTo) {
-      Quaternion q = Quaternion.AngleAxis(angle, axis);
-      if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
-    }
     public void RotateAround(Vector3 point, Vector3 axis, float angle) {
       Quaternion q = Quaternion.AngleAxis(angle, axis);
       position = point + q * (position - point);
       rotation = q * rotation;
     }
-    public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-    public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
     public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
     public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
       Vector3 d = worldPosition - position;
@@ -380,17 +306,6 @@ namespace UnityEngine {
       }
       return cur;
     }
-    public Transform FindChild(string n) { return Find(n); }
-    public bool IsChildOf(Transform p) { for (Transform c = this; c != null; c = c.parentT) if (c == p) return true; return false; }
-    public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-    public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
-    public void SetSiblingIndex(int index) {
-      if (parentT == null) return;
-      parentT.children.Remove(this);
-      parentT.children.Insert(Math.Min(index, parentT.children.Count), this);
-    }
-    public void SetAsFirstSibling() { SetSiblingIndex(0); }
-    public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
     public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
   }
 
@@ -398,15 +313,13 @@ namespace UnityEngine {
   public class RequireComponent : Attribute {
     public Type m_Type0, m_Type1;
     public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
   }
   public class PropertyAttribute : Attribute { }
-  public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-  public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-  public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+  public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+  public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+  public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
   public class RangeAttribute : PropertyAttribute {
-    public readonly float min, max;
-    public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    public RangeAttribute(float min, float max) { }
   }
   public class SerializeField : Attribute { }
   public class ExecuteInEditMode : Attribute { }

@@ -29,7 +29,6 @@ namespace UnityEngine {
   public class AsyncOperation : YieldInstruction {
     public bool isDone { get; internal set; }
     public float progress { get { return isDone ? 1f : 0.9f; } }
-    public bool allowSceneActivation { get; set; } = true;
   }
 
   /// The host's side of the engine: what the editor and player do around the scripts. Scenes are registered
@@ -103,7 +102,6 @@ namespace UnityEngine {
     internal static IEnumerable<Object> Resources(string path) {
       return resources.Where(r => r.Key == path || r.Key.StartsWith(path.TrimEnd('/') + "/") || path == "").SelectMany(r => r.Value);
     }
-    internal static int SceneCount { get { return scenes.Count; } }
 
     /// Loads a scene now, as the player does at start.
     public static void LoadScene(string name) {
@@ -134,7 +132,6 @@ namespace UnityEngine {
       fixedAccumulator += FrameTime * Time.timeScale;
       while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f) {
         fixedAccumulator -= Time.fixedDeltaTime;
-        Time.fixedTime += Time.fixedDeltaTime;
         inFixedStep = true;
         ForEachBehaviour("FixedUpdate");
         inFixedStep = false;
@@ -405,9 +402,6 @@ namespace UnityEngine {
     internal static void CancelInvoke(MonoBehaviour owner, string method) {
       invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
     }
-    internal static bool IsInvoking(MonoBehaviour owner, string method) {
-      return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
-    }
     static void RunInvokes() {
       foreach (Invocation i in invokes.ToArray()) {
         if (!invokes.Contains(i) || Time.time < i.at) continue;
@@ -423,21 +417,17 @@ namespace UnityEngine {
     public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float timeScale { get; set; } = 1f;
     public static float time { get; private set; }
-    public static float fixedTime { get; internal set; }
-    public static float unscaledTime { get { return realtimeSinceStartup; } }
     public static float realtimeSinceStartup { get; private set; }
     public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-    public static int frameCount { get; private set; }
     internal static float levelLoadTime;
     static float frameDelta;
     internal static void BeginFrame(float dt) {
       frameDelta = dt;
       time += dt * timeScale;
       realtimeSinceStartup += dt;
-      frameCount++;
     }
     internal static void Reset() {
-      time = fixedTime = realtimeSinceStartup = levelLoadTime = 0f; frameCount = 0; timeScale = 1f; frameDelta = 0f;
+      time = realtimeSinceStartup = levelLoadTime = 0f; timeScale = 1f; frameDelta = 0f;
     }
   }
 
@@ -446,8 +436,6 @@ namespace UnityEngine {
     public static string loadedLevelName { get; internal set; } = "";
     public static bool isEditor { get { return false; } }
     public static bool isMobilePlatform { get; set; }
-    public static bool isPlaying { get { return true; } }
-    public static int levelCount { get { return Host.SceneCount; } }
     public static void LoadLevel(string name) { Host.RequestLoad(name); }
     public static void LoadLevel(int index) { Host.RequestLoad(Host.SceneName(index)); }
     public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
@@ -456,57 +444,41 @@ namespace UnityEngine {
   }
 
   public enum KeyCode {
-    None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
-    Mouse0, Mouse1, Mouse2
+    Escape, Space,
+    E, F, O, Q, R,
+    LeftShift
   }
 
   public static class Input {
-    static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+    static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>();
     static Dictionary<string, float> axes = new Dictionary<string, float>();
-    public static Vector3 mousePosition { get; set; }
 
     /// The host holds or releases a key (by KeyCode name) or a button (by its input name, e.g. "Fire1").
     public static void Hold(string keyOrButton, bool pressed) {
       if (pressed && held.Add(keyOrButton)) down.Add(keyOrButton);
-      if (!pressed && held.Remove(keyOrButton)) up.Add(keyOrButton);
+      if (!pressed) held.Remove(keyOrButton);
     }
     public static void SetAxis(string axis, float value) { axes[axis] = value; }
-    internal static void EndFrame() { down.Clear(); up.Clear(); }
-    internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+    internal static void EndFrame() { down.Clear(); }
+    internal static void Reset() { held.Clear(); down.Clear(); axes.Clear(); }
 
     public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
     public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
-    public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
     public static bool GetButton(string name) { return held.Contains(name); }
-    public static bool GetButtonDown(string name) { return down.Contains(name); }
-    public static bool GetButtonUp(string name) { return up.Contains(name); }
-    public static bool GetMouseButton(int button) { return held.Contains("Mouse" + button); }
-    public static bool GetMouseButtonDown(int button) { return down.Contains("Mouse" + button); }
     public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-    public static float GetAxisRaw(string name) { return GetAxis(name); }
   }
 
   public static class PlayerPrefs {
     static Dictionary<string, object> prefs = new Dictionary<string, object>();
     public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
     public static float GetFloat(string key, float defaultValue = 0f) { object v; return prefs.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-    public static string GetString(string key, string defaultValue = "") { object v; return prefs.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
     public static void SetInt(string key, int value) { prefs[key] = value; }
     public static void SetFloat(string key, float value) { prefs[key] = value; }
-    public static void SetString(string key, string value) { prefs[key] = value; }
-    public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-    public static void DeleteKey(string key) { prefs.Remove(key); }
     public static void DeleteAll() { prefs.Clear(); }
-    public static void Save() { }
   }
 
   public static class Resources {
     public static T[] LoadAll<T>(string path) where T : Object { return Host.Resources(path).OfType<T>().ToArray(); }
-    public static Object[] LoadAll(string path, Type type) { return Host.Resources(path).Where(type.IsInstanceOfType).ToArray(); }
-    public static Object[] LoadAll(string path) { return Host.Resources(path).ToArray(); }
-    public static T Load<T>(string path) where T : Object { return LoadAll<T>(path).FirstOrDefault(); }
   }
 
   public static class Debug {
@@ -514,13 +486,9 @@ namespace UnityEngine {
     public static void Log(object message) { Write(message); }
     public static void Log(object message, Object context) { Write(message); }
     public static void LogWarning(object message) { Write("Warning: " + message); }
-    public static void LogWarning(object message, Object context) { Write("Warning: " + message); }
     public static void LogError(object message) { Write("Error: " + message); }
-    public static void LogError(object message, Object context) { Write("Error: " + message); }
-    public static void LogException(Exception exception) { Write("Exception: " + exception); }
     /// Lines the editor would draw in the scene view: kept for the host to read.
     public static readonly List<KeyValuePair<Vector3, Vector3>> Lines = new List<KeyValuePair<Vector3, Vector3>>();
-    public static void DrawRay(Vector3 start, Vector3 dir) { DrawLine(start, start + dir); }
     public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { DrawLine(start, start + dir); }
     public static void DrawLine(Vector3 start, Vector3 end) { Lines.Add(new KeyValuePair<Vector3, Vector3>(start, end)); }
     public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { DrawLine(start, end); }
@@ -537,13 +505,10 @@ namespace UnityEngine {
     public static int sleepTimeout { get; set; }
   }
 
-  public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-
   public static class Handheld { public static void Vibrate() { Host.Vibrations.Add(Time.time); } }
 
   public static class QualitySettings {
     public static int level;
     public static int GetQualityLevel() { return level; }
-    public static void SetQualityLevel(int index) { level = index; }
   }
 }

@@ -1,10 +1,10 @@
 // Stand-in for the game engine (UnityEngine): animation (legacy Animation with named clips, Animator with a
 // state machine the host describes), audio, rendering (renderers, materials, shaders, textures, sprites, lights,
 // particles, line renderers), cameras with a plain perspective, and the immediate-mode GUI button.
-// Nothing is drawn or heard: which clips play, what the renderers hold and what GUI drew are state to read.
+// Nothing is drawn or heard: which clips play and what the renderers hold are state to read.
 // Host-facing (not engine API): AnimationClip.Create, AudioClip.Create(name, seconds), AudioSource.Played,
 // RuntimeAnimatorController (AddState, AddTransition), Animator.AddState/AddTransition, AnimatorCondition,
-// Material(string), GUI.Click, GUI.Drawn/LastFrame, GUI.Reset.
+// GUI.Click, GUI.Reset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ using System.Linq;
 namespace UnityEngine {
   // ---------------------------------------------------------------- legacy animation
 
-  public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+  public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
   public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
   public class AnimationClip : Object {
@@ -38,7 +38,6 @@ namespace UnityEngine {
     public float length { get { return clip != null ? clip.length : 0f; } }
     public float normalizedTime {
       get { return length > 0f ? time / length : (enabled ? 0f : 1f); }
-      set { time = value * length; }
     }
     internal string source;   // for a queued clone: the name of the state it copies
     internal bool waiting;    // a queued clone not yet started
@@ -114,8 +113,6 @@ namespace UnityEngine {
     public AnimationState PlayQueued(string animation) { return Queue(animation, QueueMode.CompleteOthers, -1f); }
     public AnimationState PlayQueued(string animation, QueueMode queue) { return Queue(animation, queue, -1f); }
     public AnimationState CrossFadeQueued(string animation) { return Queue(animation, QueueMode.CompleteOthers, 0.3f); }
-    public AnimationState CrossFadeQueued(string animation, float fadeLength) { return Queue(animation, QueueMode.CompleteOthers, fadeLength); }
-    public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return Queue(animation, queue, fadeLength); }
 
     AnimationState Queue(string animation, QueueMode queue, float fadeLength) {
       AnimationState s = Find(animation);
@@ -195,7 +192,6 @@ namespace UnityEngine {
     }
     /// The state's time over its length; it keeps growing past 1 while the state stays current.
     public float normalizedTime { get { return stateLength > 0f ? time / stateLength : 0f; } }
-    public float length { get { return stateLength; } }
     /// Matches the state's name alone or with its layer ("Base Layer.Idle").
     public bool IsName(string name) { return stateName != null && (name == stateName || name == layerName + "." + stateName); }
   }
@@ -229,9 +225,6 @@ namespace UnityEngine {
     internal State Get(int layer, string name) { return states.FirstOrDefault(s => s.layer == layer && s.name == name); }
     internal State Default(int layer) { return states.FirstOrDefault(s => s.layer == layer); }
 
-    internal RuntimeAnimatorController AddState(string name, float length, params StateMachineBehaviour[] behaviours) {
-      return AddState(0, name, length, behaviours);
-    }
     internal RuntimeAnimatorController AddState(int layer, string name, float length, params StateMachineBehaviour[] behaviours) {
       states.Add(new State { layer = layer, name = name, length = length, behaviours = behaviours });
       return this;
@@ -295,11 +288,9 @@ namespace UnityEngine {
     public bool GetBool(string name) { bool v; return bools.TryGetValue(StringToHash(name), out v) && v; }
     public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
     public void SetFloat(int id, float value) { floats[id] = value; }
-    public float GetFloat(string name) { float v; return floats.TryGetValue(StringToHash(name), out v) ? v : 0f; }
     /// A trigger stays set until a transition uses it.
     public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
     public void SetTrigger(int id) { triggers.Add(id); }
-    internal bool IsTriggerSet(string name) { return triggers.Contains(StringToHash(name)); }
 
     /// There is no recorder playback here, so there is nothing to stop.
     public void StopPlayback() { }
@@ -307,7 +298,6 @@ namespace UnityEngine {
     /// Enters the state at the animator's next update (normalizedTime given: from there; else from the start,
     /// unless it is already the current state). layer -1: the first layer that has the state.
     public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-    public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
     public void Play(string stateName, int layer, float normalizedTime) {
       if (controller == null) { Debug.LogWarning("Animator is not playing an AnimatorController"); return; }
       if (layer < 0) layer = Enumerable.Range(0, controller.layerCount).FirstOrDefault(l => controller.Get(l, stateName) != null);
@@ -401,12 +391,11 @@ namespace UnityEngine {
   public sealed class AudioClip : Object {
     AudioClip() { }
     public int samples { get; private set; }
-    public int channels { get; private set; }
     public int frequency { get; private set; }
     public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
     public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-      return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+      return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
     /// Host: a silent clip of the given length.
     internal static AudioClip Create(string name, float seconds) {
@@ -484,28 +473,22 @@ namespace UnityEngine {
       mainTextureOffset = source.mainTextureOffset;
       floats = new Dictionary<string, float>(source.floats);
     }
-    /// Host: a material asset by name.
-    internal Material(string name) { this.name = name; }
 
     public void SetFloat(string name, float value) { floats[name] = value; }
     public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
   }
 
-  public class Texture : Object {
-    public int width { get; internal set; }
-    public int height { get; internal set; }
-  }
+  public class Texture : Object { }
 
   public class Texture2D : Texture {
-    public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    public Texture2D(int width, int height) { }
   }
 
   public sealed class Sprite : Object {
     Sprite() { }
     public Rect rect { get; private set; }
-    public Texture2D texture { get; private set; }
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-      return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+      return new Sprite { rect = rect, name = texture != null ? texture.name : "" };
     }
   }
 
@@ -518,18 +501,12 @@ namespace UnityEngine {
       get { return shared.Length > 0 ? shared[0] : null; }
       set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; instanced = false; }
     }
-    public Material[] sharedMaterials {
-      get { return (Material[])shared.Clone(); }
-      set { shared = value != null ? (Material[])value.Clone() : new Material[0]; instanced = false; }
-    }
     /// The renderer's own copy of its first material, made on first use, as the engine does.
     public Material material {
       get { Own(); return shared.Length > 0 ? shared[0] : null; }
-      set { sharedMaterial = value; instanced = true; }
     }
     public Material[] materials {
       get { Own(); return (Material[])shared.Clone(); }
-      set { sharedMaterials = value; instanced = true; }
     }
     void Own() {
       if (instanced) return;
@@ -550,11 +527,8 @@ namespace UnityEngine {
 
   public class LineRenderer : Renderer {
     Vector3[] points = new Vector3[2];
-    public float startWidth { get; set; } = 1f;
-    public float endWidth { get; set; } = 1f;
-    public int positionCount { get { return points.Length; } set { Array.Resize(ref points, Math.Max(0, value)); } }
 
-    public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+    public void SetWidth(float start, float end) { }
     public void SetPosition(int index, Vector3 position) {
       if (index < 0 || index >= points.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
       points[index] = position;
@@ -564,7 +538,7 @@ namespace UnityEngine {
 
   public sealed class Light : Behaviour { }
 
-  public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+  public enum ParticleSystemSimulationSpace { Local = 0 }
 
   public sealed class ParticleSystem : Component {
     /// Seconds one cycle of the effect lasts; set by the host for an effect asset.
@@ -613,31 +587,20 @@ namespace UnityEngine {
   public class GUIStyle { }
 
   public static class GUI {
-    /// What one GUI call drew: its rect (GUI space: pixels from the top left), image, and whether it was clicked.
-    internal sealed class Drawing {
-      public string kind; public Rect rect; public Texture image; public bool clicked;
-      public override string ToString() { return kind + " " + rect + (image != null ? " " + image.name : "") + (clicked ? " clicked" : ""); }
-    }
     static readonly List<Vector2> clicks = new List<Vector2>();
-    /// Host: what the current frame has drawn so far, and what the last finished frame drew.
-    internal static List<Drawing> Drawn = new List<Drawing>();
-    internal static List<Drawing> LastFrame = new List<Drawing>();
 
     /// Host: clicks at a point in GUI space (pixels from the top left) during the next frame's OnGUI.
     internal static void Click(Vector2 guiPoint) { clicks.Add(guiPoint); }
     internal static void Click(float x, float y) { Click(new Vector2(x, y)); }
     internal static void EndFrame() {
-      LastFrame = Drawn;
-      Drawn = new List<Drawing>();
       clicks.Clear();
     }
-    internal static void Reset() { clicks.Clear(); Drawn = new List<Drawing>(); LastFrame = new List<Drawing>(); }
+    internal static void Reset() { clicks.Clear(); }
 
     /// True when a host click of this frame falls inside the rect; the first button hit takes the click.
     public static bool Button(Rect position, Texture image, GUIStyle style) {
       int hit = clicks.FindIndex(p => position.Contains(p));
       if (hit >= 0) clicks.RemoveAt(hit);
-      Drawn.Add(new Drawing { kind = "Button", rect = position, image = image, clicked = hit >= 0 });
       return hit >= 0;
     }
   }

@@ -5,8 +5,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-    public enum NavMeshObstacleShape { Capsule = 0, Box = 1 }
+    public enum NavMeshPathStatus { PathComplete = 0, PathInvalid = 2 }
+    public enum NavMeshObstacleShape { Capsule = 0 }
 
     public class NavMeshPath
     {
@@ -50,7 +50,6 @@ namespace UnityEngine
         Vector3 target;
         bool hasTarget;
 
-        public Vector3 destination { get { return hasTarget ? target : transform.position; } set { SetDestination(value); } }
         public Vector3 velocity { get; private set; }
         /// <summary>Distance to the destination on the agent's level (height ignored); 0 with no path.</summary>
         public float remainingDistance { get { return hasTarget ? Flat(target - transform.position).magnitude : 0f; } }
@@ -61,15 +60,6 @@ namespace UnityEngine
             if (!isActiveAndEnabled) return false;
             this.target = target;
             hasTarget = true;
-            return true;
-        }
-
-        public void ResetPath() { hasTarget = false; velocity = Vector3.zero; }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
             return true;
         }
 

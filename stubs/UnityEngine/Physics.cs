@@ -8,15 +8,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1 }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeAll = 126
     }
 
     public struct LayerMask
@@ -30,7 +30,7 @@ namespace UnityEngine
             names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
         }
 
-        public int value { get { return mask; } set { mask = value; } }
+        public int value { get { return mask; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { LayerMask m; m.mask = v; return m; }
 
@@ -45,27 +45,17 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }   // points from the other collider toward this one
-    }
-
     public class Collision
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
         public Transform transform { get { Rigidbody rb = rigidbody; return rb ? rb.transform : collider.transform; } }
-        public GameObject gameObject { get { return transform.gameObject; } }
-        public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }   // the other's velocity minus this one's
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
         /// <summary>The rigidbody's transform when the collider has one, else the collider's.</summary>
@@ -145,7 +135,6 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
 
         internal override bool GetShape(out Shape s)
         {
@@ -185,8 +174,6 @@ namespace UnityEngine
                 }
                 if (!pushed) break;
             }
-            float dt = Time.deltaTime;
-            velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
             isGrounded = (flags & CollisionFlags.Below) != 0;
             return flags;
         }
@@ -265,12 +252,6 @@ namespace UnityEngine
         static readonly int[] ignoredLayers = new int[32];   // bit j of [i]: layers i and j do not collide
         static HashSet<long> touching = new HashSet<long>();
 
-        /// <summary>Host side: the editor's layer collision matrix (contacts and movement only; queries use masks).</summary>
-        internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
-            else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
-        }
         /// <summary>Host side, for a fresh engine: default gravity and query setting, no ignored layer pairs, no contacts, built-in layer names only.</summary>
         internal static void ResetState()
         {
@@ -318,7 +299,7 @@ namespace UnityEngine
                 if (s.Raycast(ray.origin, dir, out t, out n) && t <= best)
                 {
                     best = t; found = true;
-                    hitInfo = new RaycastHit { point = ray.origin + dir * t, normal = n, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = ray.origin + dir * t, normal = n, collider = c };
                 }
             }
             return found;
@@ -420,22 +401,14 @@ namespace UnityEngine
                         messages.Add(() => { SendBoth(a, ra, "OnTriggerEnter", b); SendBoth(b, rbb, "OnTriggerEnter", a); });
                     else
                     {
-                        Vector3 va = Velocity(a, ra), vb = Velocity(b, rbb);
-                        Collision toA = new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = p, normal = n } } };
-                        Collision toB = new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = p, normal = -n } } };
+                        Collision toA = new Collision { collider = b };
+                        Collision toB = new Collision { collider = a };
                         messages.Add(() => { SendBoth(a, ra, "OnCollisionEnter", toA); SendBoth(b, rbb, "OnCollisionEnter", toB); });
                     }
                 }
             }
             touching = now;
             foreach (Action m in messages) m();
-        }
-
-        static Vector3 Velocity(Collider c, Rigidbody rb)
-        {
-            if (rb) return rb.velocity;
-            CharacterController cc = c as CharacterController;
-            return cc ? cc.velocity : Vector3.zero;
         }
 
         /// <summary>To the collider's object, and to its body's object when that is another one.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the game engine's UI system (UnityEngine UI): RectTransform and Canvas, the UI components
 // (UnityEngine.UI), UnityEvent (UnityEngine.Events) and the EventSystem (UnityEngine.EventSystems).
 // Nothing is drawn: texts, images, colours, fades, values and rects are state the host reads.
-// Host-facing (not engine API): Button.Press(), UnityEvent(.<T0>).AddPersistentListener, Graphic.fadeColor.
+// Host-facing (not engine API): Button.Press(), UnityEvent.AddPersistentListener, Graphic.fadeColor.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -128,8 +128,6 @@ namespace UnityEngine.Events {
   }
 
   public abstract class UnityEvent<T0> : UnityEventBase {
-    public void AddListener(UnityAction<T0> call) { Add(call, false); }
-    public void AddPersistentListener(UnityAction<T0> call) { Add(call, true); }
     public void Invoke(T0 arg0) { foreach (Delegate d in Calls()) ((UnityAction<T0>)d)(arg0); }
   }
 }
@@ -201,9 +199,8 @@ namespace UnityEngine.UI {
     // The engine fills an unset target graphic from the object's own graphic.
     public Graphic targetGraphic {
       get { if (target == null) target = GetComponent<Graphic>(); return target; }
-      set { target = value; }
     }
-    public Image image { get { return targetGraphic as Image; } set { target = value; } }
+    public Image image { get { return targetGraphic as Image; } }
 
     internal bool IsPressable() { return isActiveAndEnabled && interactable; }
   }
@@ -238,15 +235,13 @@ namespace UnityEngine.UI {
   public class Slider : Selectable {
     public class SliderEvent : UnityEvent<float> { }
     public SliderEvent onValueChanged = new SliderEvent();
-    float min, max = 1f, val;
+    float val;
 
-    public float minValue { get { return min; } set { min = value; this.value = val; } }
-    public float maxValue { get { return max; } set { max = value; this.value = val; } }
-    // Clamped to minValue..maxValue; listeners hear a change.
+    // Clamped to 0..1; listeners hear a change.
     public float value {
       get { return val; }
       set {
-        float v = Mathf.Clamp(value, min, max);
+        float v = Mathf.Clamp01(value);
         if (v == val) return;
         val = v;
         onValueChanged.Invoke(v);
