@@ -101,8 +101,7 @@ namespace UnityEngine {
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
     public Component AddComponent(Type type) {
       foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-        foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
-          if (r != null && GetComponent(r) == null) AddComponent(r);
+        if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
       Component c = (Component)Activator.CreateInstance(type);
       c.gameObject = this;
       if (c is Transform nt) {
@@ -311,7 +310,7 @@ namespace UnityEngine {
 
   [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
   public class RequireComponent : Attribute {
-    public Type m_Type0, m_Type1;
+    public Type m_Type0;
     public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
   }
   public class PropertyAttribute : Attribute { }

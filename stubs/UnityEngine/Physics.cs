@@ -153,7 +153,7 @@ namespace UnityEngine
             const float groundY = 0.7071f;   // walkable up to the engine's default 45-degree slope limit
             List<Collider> others = new List<Collider>();
             foreach (Collider c in Physics.LiveColliders())
-                if (c != this && !c.isTrigger && !Physics.IsUnder(c.transform, transform) && !Physics.LayersIgnored(gameObject.layer, c.gameObject.layer))
+                if (c != this && !c.isTrigger && !Physics.IsUnder(c.transform, transform))
                     others.Add(c);
             for (int iter = 0; iter < 4; iter++)
             {
@@ -249,19 +249,16 @@ namespace UnityEngine
         const float ContactMargin = 0.01f;
         const float SleepEnergy = 0.005f;
         const float Friction = 0.6f;
-        static readonly int[] ignoredLayers = new int[32];   // bit j of [i]: layers i and j do not collide
         static HashSet<long> touching = new HashSet<long>();
 
-        /// <summary>Host side, for a fresh engine: default gravity and query setting, no ignored layer pairs, no contacts, built-in layer names only.</summary>
+        /// <summary>Host side, for a fresh engine: default gravity and query setting, no contacts, built-in layer names only.</summary>
         internal static void ResetState()
         {
             gravity = new Vector3(0f, -9.81f, 0f);
             queriesHitTriggers = true;
-            Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             touching.Clear();
             LayerMask.ResetNames();
         }
-        internal static bool LayersIgnored(int a, int b) { return (ignoredLayers[a] & (1 << b)) != 0; }
 
         internal static List<Collider> LiveColliders()
         {
@@ -391,7 +388,7 @@ namespace UnityEngine
                     if (a is WheelCollider || b is WheelCollider) continue;   // wheels raise no contact messages
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool bodied = ra != null || rbb != null || (trigger && (a is CharacterController || b is CharacterController));
-                    if (!bodied || LayersIgnored(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (!bodied) continue;
                     Vector3 n, p; float depth;
                     if (!Shape.Penetrate(shapes[i], shapes[j], ContactMargin, out n, out depth, out p)) continue;
                     long key = PairKey(a, b);
@@ -464,7 +461,7 @@ namespace UnityEngine
                     foreach (Collider other in solid)
                     {
                         Shape sa, sb; Vector3 n, p; float depth;
-                        if (!part || !other || LayersIgnored(part.gameObject.layer, other.gameObject.layer)) continue;
+                        if (!part || !other) continue;
                         if (IsUnder(other.transform, t) || !part.GetShape(out sa) || !other.GetShape(out sb)) continue;
                         if (!Shape.Penetrate(sa, sb, 0f, out n, out depth, out p) || depth <= 0f) continue;
                         t.position += n * depth;
