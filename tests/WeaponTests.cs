@@ -151,6 +151,21 @@ public class WeaponTests
         Host.RunSeconds(2);
         Assert.Equal(new[] { 4, 29 }, Ammo(shotgun));
         Assert.Equal(S.Idle, shotgun.State);
+        // Put away with one shell of three in, it comes back to an ordinary reload that fire does not break.
+        PlayerTests.Press("Fire1");
+        Assert.True(Until(() => shotgun.State == S.Idle, 60));
+        PlayerTests.Press("R");
+        Assert.True(Until(() => Ammo(shotgun)[0] == 4, 150));
+        Equip(0);
+        Assert.Same(shotgun, Equip(2));
+        PlayerTests.Press("R");
+        Host.RunSeconds(0.3f);
+        Input.Hold("Fire1", true);
+        Host.Step(5);
+        Input.Hold("Fire1", false);
+        Assert.Equal(S.Reloading, shotgun.State);
+        Assert.True(Until(() => shotgun.State == S.Idle, 150));
+        Assert.Equal(new[] { 6, 26 }, Ammo(shotgun));
     }
 
     [Fact]
@@ -203,12 +218,13 @@ public class WeaponTests
         RE2Weapon rpg = Equip(4);
         Explosive ahead = Target(new Vector3(0, 1.6f, 15)), aside = Target(new Vector3(5, 1.6f, 12));
         PlayerTests.Press("Fire1");
-        Assert.Equal(new[] { 0, 5 }, Ammo(rpg));
         Host.Step(5);
         Assert.False(Object.FindObjectOfType<RE2WeaponRocketLauncherRocket>());
+        Assert.Equal(new[] { 1, 5 }, Ammo(rpg));   // the round is spent as the rocket leaves
         Host.Step(10);
         RE2WeaponRocketLauncherRocket rocket = Object.FindObjectOfType<RE2WeaponRocketLauncherRocket>();
         Assert.True(rocket);
+        Assert.Equal(new[] { 0, 5 }, Ammo(rpg));
         Camera.main.transform.LookAt(aside.transform.position);
         Host.RunSeconds(1.5f);
         Assert.False(rocket);

@@ -16,7 +16,6 @@ public class RE2WeaponRocketLauncher : RE2Weapon {
 	
 	protected override void OnShootBegin()
 	{
-		weaponSettings.Shoot();
 		StartCoroutine(SpawnRocket());
 	}
 
@@ -29,6 +28,7 @@ public class RE2WeaponRocketLauncher : RE2Weapon {
 		
 		Debug.Log("Spawning rocket");
 		
+		weaponSettings.Shoot();
 		lastRocket = Instantiate(rocketPrefab) as RE2WeaponRocketLauncherRocket;
 		lastRocket.transform.position = rocketMount.position;
 		lastRocket.transform.rotation = rocketMount.rotation;

@@ -71,6 +71,14 @@ public class RE2WeaponShotgun : RE2Weapon {
 	}
 
 	/// <summary>
+	/// Putting the weapon away stops its coroutines, the shell reload among them.
+	/// </summary>
+	void OnDisable()
+	{
+		oneShotReloadCoroutine = null;
+	}
+
+	/// <summary>
 	/// Fire with a shell in the clip breaks a shell-by-shell reload off into a shot.
 	/// </summary>
 	protected override void PostUpdate()
