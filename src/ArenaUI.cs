@@ -74,7 +74,7 @@ public class ArenaUI : MonoBehaviour
 		while (Time.timeSinceLevelLoad < startTime + length)
 		{
 			waveSplashText.text = currentWave.text;
-			scaler.Tick(Time.timeSinceLevelLoad / (startTime + length));
+			scaler.Tick((Time.timeSinceLevelLoad - startTime) / length);
 			yield return null;
 		}
 		waveSplash.SetActive(false);

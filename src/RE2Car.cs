@@ -163,9 +163,10 @@ public class RE2Car : MonoBehaviour {
         else return false;
     }
 
-    public void ExitCar()
+    public void ExitCar(bool force = false)
     {
-        if (!CheckFourUse()) return;
+        // A forced exit (the car dying) skips the cooldown.
+        if (!CheckFourUse() && !force) return;
         useable.enabled = true;
 
         foreach (var c in carAssets)
@@ -227,10 +228,9 @@ public class RE2Car : MonoBehaviour {
     }
 
     public void Die() {
-        // The driver is ejected before dying and loses 1000 health. ExitCar still runs its
-        // cooldown, and when that refuses, the car stays current.
+        // The driver is ejected before dying, whatever the cooldown, and loses 1000 health.
         if (currentCar == this) {
-            ExitCar();
+            ExitCar(true);
             PlayerHealth.Instance.currentHealth -=1000;
         }
         alive = false;

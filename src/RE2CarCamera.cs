@@ -40,8 +40,8 @@ public class RE2CarCamera : MonoBehaviour {
     {
         // Fast entry starts t at 1, so the first frame places the camera on the mount.
         float t = fast ? 1f : 0;
-        // The loop tests this object's distance to the mount, while the camera is what moves.
-        while (Vector3.Distance(transform.position, mount.position) > 0.01f)
+        // The loop runs until the camera itself reaches the mount.
+        while (Vector3.Distance(cam.transform.position, mount.position) > 0.01f)
         {
             t += Time.deltaTime;
             cam.transform.position = Vector3.Lerp(playerCamPosition, mount.position, t);

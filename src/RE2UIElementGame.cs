@@ -30,11 +30,10 @@ public class RE2UIElementGame : MonoBehaviour {
     void OnEnd() { gameObject.SetActive(false); }          
 
     IEnumerator Anim() {
-        // Rises until it reaches height/1.6. The curve input works out to y/height/1.6, not y over
-        // that limit.
+        // Rises until it reaches height/1.6; the curve is sampled over 0..1 of that climb.
         while (rTform.localPosition.y < Screen.height/1.6f)
         {
-            speed = maxSpeed*curve.Evaluate(rTform.localPosition.y/Screen.height/1.6f);
+            speed = maxSpeed*curve.Evaluate(rTform.localPosition.y/(Screen.height/1.6f));
 
             rTform.localPosition += Vector3.up * speed;
             yield return null;

@@ -25,6 +25,10 @@ public class CarTests
         GUIGame game = GUICTRL.Instance.game;
         CarController controller = car.car;
         Assert.False(game.controlButtons.activeSelf);   // mouse play: no touch controls on foot
+        RE2CarCamera onMount = car.carCamera.mount.gameObject.AddComponent<RE2CarCamera>();   // the mover on the mount, not on the camera
+        onMount.cam = car.carCamera.cam;
+        onMount.mount = car.carCamera.mount;
+        car.carCamera = onMount;
         Program.Run("use Car");
         Host.Step(2);
         Assert.Same(car, RE2Car.currentCar);
@@ -66,7 +70,7 @@ public class CarTests
     {
         RE2Car car = LevelCar();
         Program.Run("use Car");
-        Host.RunSeconds(0.5f);   // past the use delay, or the dying car cannot let the driver out
+        Host.Step();   // within the use delay: the dying car still lets the driver out
         car.TakeDamage(200);
         Assert.Equal(0, car.flameMount.childCount);
         car.TakeDamage(20);

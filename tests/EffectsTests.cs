@@ -90,6 +90,8 @@ public class EffectsTests
         GameObject timed = Scenes.Node("Timed", root.transform, typeof(ParticleSystem), typeof(WFX_AutoDestructShuriken));
         timed.GetComponent<ParticleSystem>().duration = 1;
         timed.GetComponent<WFX_AutoDestructShuriken>().useDurationFromParticleSystem = true;
+        GameObject pooled = Scenes.Node("Pooled", root.transform, typeof(ParticleSystem), typeof(WFX_AutoDestructShuriken));
+        pooled.GetComponent<WFX_AutoDestructShuriken>().OnlyDeactivate = true;
         Scenes.Node("Wall", root.transform).AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 5);
         Bullet hits = Scenes.Node("Hits", root.transform, typeof(Bullet)).GetComponent<Bullet>();
         Bullet misses = Scenes.Node("Misses", root.transform, typeof(Bullet)).GetComponent<Bullet>();
@@ -119,9 +121,12 @@ public class EffectsTests
         Assert.Equal(2 * k.z, k.y, 4);
         Assert.InRange(k.x - k.z, 0.9f, 1.1f);
         Assert.False(quick);
+        Assert.True(pooled && !pooled.activeSelf);   // only switched off, to be used again
+        pooled.SetActive(true);
         Assert.True(timed && misses);
         Host.RunSeconds(0.6f);
         Assert.False(timed || misses);
+        Assert.True(pooled && !pooled.activeSelf);
         Assert.True(rising.transform.localPosition.y >= Screen.height / 1.6f);
         Assert.False(rising.gameObject.activeSelf);
     }

@@ -129,6 +129,7 @@ public class SpawnArenaTests
         Assert.False(ui.timeForNextWave.gameObject.activeSelf);
         Assert.True(ui.waveSplash.activeSelf);
         Assert.Equal("1", ui.waveSplashText.text);
+        Assert.InRange(ui.waveSplash.transform.localScale.x, 1f, 1.05f);   // the splash grows from its own start
         Host.RunSeconds(2.1f);
         Assert.False(ui.waveSplash.activeSelf);
 
