@@ -72,6 +72,12 @@ public class GlobalSettings : MonoBehaviour
         // Set before the volume setters run so they write into this object's settings rather than
         // creating another instance.
         Instanse = this;
+        // One made on first access has no settings asset: a blank one, with the sound and music on.
+        if (glSettings == null)
+        {
+            glSettings = ScriptableObject.CreateInstance<GlobalSettingsInfo>();
+            glSettings.SoundVolume = glSettings.MusicVolume = 1f;
+        }
         ReadPrefs();
         weaponsId = glSettings.WeaponChoosedArrayId;
         DontDestroyOnLoad(gameObject);

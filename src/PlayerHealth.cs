@@ -76,7 +76,8 @@ public class PlayerHealth : MonoBehaviour
 	{
 		EventsAggregator.ZombieDeath += Kills;
 		
-		healthImage = GameObject.FindWithTag("HealthBar").GetComponent<Image>();
+		GameObject healthBar = GameObject.FindWithTag("HealthBar");
+		if (healthBar) healthImage = healthBar.GetComponent<Image>();
 		CanvasController = GameObject.FindWithTag ("CanvasController");
 		deathAnim = GetComponentInChildren<Animation> ();
 		capsule = GetComponent <CapsuleCollider> ();
@@ -84,7 +85,7 @@ public class PlayerHealth : MonoBehaviour
 
 		health = maxHealth;
 		currentHealth = health;
-		alpha = healthImage.color;
+		if (healthImage) alpha = healthImage.color;
 		Alive = true;
 
 		if (healthImage && CanvasController && deathAnim)
@@ -141,7 +142,7 @@ public class PlayerHealth : MonoBehaviour
 				speed = 1 - health;
 			}
 			
-			if (!gameOver)
+			if (!gameOver && !Alive)
 			{
 				gameOver = true;
 				StartCoroutine(GameOverScreen());
@@ -215,6 +216,11 @@ public class PlayerHealth : MonoBehaviour
 	void Kills()
 	{
 		countKills ++;
+	}
+
+	void OnDestroy()
+	{
+		EventsAggregator.ZombieDeath -= Kills;
 	}
 
 	public void YouWinBitch()

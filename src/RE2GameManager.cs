@@ -16,7 +16,7 @@ public class RE2GameManager : Singleton<RE2GameManager>
         set
         {
             // Only one level is gained per assignment, however far value passes the threshold.
-            if (value > expSheet.levels[Level + 1].criteria)
+            if (Level + 1 < expSheet.levels.Length && value > expSheet.levels[Level + 1].criteria)
             {
                 Level++;
                 HandleEXPLevelUp();

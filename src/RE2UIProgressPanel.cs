@@ -32,8 +32,8 @@ public class RE2UIProgressPanel : MonoBehaviour {
     {
         levelText.text = Localizator.GetString("Level") + " " + (RE2GameManager.Level + 1);
 
-        // Below level 10 the next level's threshold is shown; the slider still reads Level + 1 at
-        // every level.
+        // Below level 10 the next level's threshold is shown; the slider reads Level + 1, or at the
+        // sheet's last level that level's own threshold, so it shows full.
         if (RE2GameManager.Level < 10)
         {
             expText.text = RE2GameManager.Instance.EXP + "/" + RE2GameManager.Instance.expSheet.levels[RE2GameManager.Level + 1].criteria;
@@ -42,7 +42,7 @@ public class RE2UIProgressPanel : MonoBehaviour {
         {
             expText.text = RE2GameManager.Instance.EXP.ToString();
         }
-        expSlider.value = RE2GameManager.Instance.EXP / RE2GameManager.Instance.expSheet.levels[(RE2GameManager.Level + 1)].criteria;
+        expSlider.value = RE2GameManager.Instance.EXP / RE2GameManager.Instance.expSheet.levels[System.Math.Min(RE2GameManager.Level + 1, RE2GameManager.Instance.expSheet.levels.Length - 1)].criteria;
 
         moneyText.text = Localizator.GetString("money") +": "+ RE2GameManager.Money;
         killsText.text = Localizator.GetString("kills") + ": "+ RE2GameManager.KillsTotal;

@@ -33,6 +33,14 @@ public class AudioSettingsTests
         Assert.Equal(Vector3.one, shot.transform.position);
         Host.RunSeconds(0.6f);
         Assert.False(shot);   // a one-shot goes when its clip ends
+
+        Scenes.Register();   // no settings object: the sound manager's read makes one
+        PlayerPrefs.SetFloat("SoundVolume", 0.3f);
+        Host.RegisterScene("Bare", () => Scenes.Wake(Scenes.Node("Sound", null, typeof(SoundManager))));
+        Host.LoadScene("Bare");
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal(0.3f, GlobalSettings.SoundVolume);
+        Assert.True(GlobalSettings.MusicEnabled);
     }
 
     [Fact]

@@ -45,5 +45,12 @@ public class ProgressionTests
         RE2GameManager.Instance.HandleLevelComletion(0, 100);
         Host.Step();
         Assert.Equal("Level 2 150/300", panel.levelText.text + " " + panel.expText.text);
+        RE2GameManager.Level = 10;
+        RE2GameManager.Instance.HandleLevelComletion(0, 6500);   // past 6600, the sheet's last threshold
+        Host.Step();
+        Assert.Equal(1f, panel.expSlider.value);
+        RE2GameManager.Instance.HandleLevelComletion(0, 100);   // at the top level EXP is still saved
+        Host.Step();
+        Assert.Equal("Level 12 6750", panel.levelText.text + " " + panel.expText.text);
     }
 }
