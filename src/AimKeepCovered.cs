@@ -25,12 +25,16 @@ public class AimKeepCovered : MonoBehaviour {
                EventsAggregator.AutoAIM += ololo;
            }
 
+           void OnDestroy() {
+               EventsAggregator.AutoAIM -= ololo;
+           }
+
     void Start () {
 	}
 	
 	void Update () {
 	    if (aiming) {
-	        ololo();
+	        lerpValue += aimSpeed * Time.deltaTime;
 	    }
 	    else {
 	        // Interpolation restarts from zero whenever aiming is off.

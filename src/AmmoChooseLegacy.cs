@@ -137,7 +137,7 @@ public class AmmoChooseLegacy : MonoBehaviour
                 Anims[choosedAmmo].Play(MeleeClips[choosedAmmo].name);
             }
         }
-        else
+        else if (!Anims[choosedAmmo].IsPlaying(ShootClips[choosedAmmo].name))
         {
             // The shot is queued behind the current clip. Clips whose names contain these
             // substrings play at 2.5x speed, so renaming them drops the speed-up.

@@ -34,7 +34,7 @@ public class Laser : MonoBehaviour
 			lRender.SetPosition(0, start);
 				Ray ray = new Ray (tmp.position,tmp.forward);
 				RaycastHit hit;
-				if (Physics.Raycast (ray, out hit, layerEnemy))
+				if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerEnemy))
 				 {
 						lRender.SetPosition (1, hit.point);
 					if(pointer)
@@ -44,10 +44,12 @@ public class Laser : MonoBehaviour
 						pointer.transform.position = hit.point  + (tmp.position - hit.point)*0.01f;
 						pointer.transform.rotation = Quaternion.LookRotation(hit.normal, transform.up);
 					}
-					lRender.SetPosition(1, pointer.transform.position);
+					lRender.SetPosition(1, pointer ? pointer.transform.position : hit.point);
 				}
 				else
 				{
+					if(pointer)
+						pointer.SetActive( false );
 					float laserLength = 200f;
 					lRender.SetPosition (1, transform.position + transform.forward*laserLength);
 				}
@@ -58,7 +60,8 @@ public class Laser : MonoBehaviour
 				scalePoint = CameraRotate.Instanse.distanse *0.001f;
 				WidthEnd = CameraRotate.Instanse.distanse *0.001f;
 				lRender.SetWidth(WidthStart, WidthEnd);
-				pointer.transform.localScale = new Vector3(scalePoint,scalePoint,scalePoint);
+				if(pointer)
+					pointer.transform.localScale = new Vector3(scalePoint,scalePoint,scalePoint);
 		}
 
 }

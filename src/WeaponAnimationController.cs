@@ -136,9 +136,7 @@ public class WeaponAnimationController : MonoBehaviour
 
 	IEnumerator Shoot()
 	{
-		// Cleared at once, so the shot repeats only if Shoot(true) is called again while this one
-		// plays.
-		isShooting = false;
+		// The shot repeats until Shoot(false) clears isShooting.
 		AnimationState s = weapons [id].anim.PlayQueued(weapons [id].shoot.name);
 		// PlayQueued waits for the current clip; the loop waits until the shot is 90% through.
 		while(s.normalizedTime < 0.9f)

@@ -54,6 +54,7 @@ public class WeaponShoot : MonoBehaviour
     RaycastHit hit;
 
     IEnumerator oneshotReloading;
+    IEnumerator muzzleFlash;
     private float reloadTime;
 
     /// <summary>
@@ -307,6 +308,7 @@ public class WeaponShoot : MonoBehaviour
         yield return new WaitForSeconds(AmmoChooseLegacy.Instance.ShotGunEndReload.length);
 
         AmmoChooseLegacy.Instance.isShotGunReloading = false;
+        EndOneBulletReload();
     }
 
     void EndOneBulletReload()
@@ -442,8 +444,9 @@ public class WeaponShoot : MonoBehaviour
                     {
                         CountBullets--;
                     }
-                    StopCoroutine(MuzzleFlash());
-                    StartCoroutine(MuzzleFlash());
+                    if (muzzleFlash != null) StopCoroutine(muzzleFlash);
+                    muzzleFlash = MuzzleFlash();
+                    StartCoroutine(muzzleFlash);
 
                     SoundManager.PlayClip(shootSounds[r], transform.position, 0, maxRadius: 500);
 

@@ -20,14 +20,18 @@ public class EffectsTests
     {
         Level();
         Transform cam = Camera.main.transform;
+        Scenes.Node("Bare", cam.Find("Hands"), typeof(LineRenderer), typeof(Laser));   // no marker yet
+        Host.Step(2);
+        Assert.Empty(Host.Exceptions);
         GameObject point = Scenes.Node("Point");
         point.tag = "LaserPoint";
         Scenes.Wake(point);
         CameraRotate.Instanse.distanse = 10;
         LineRenderer line = Scenes.Node("Laser", cam.Find("Hands"), typeof(LineRenderer), typeof(Laser)).GetComponent<LineRenderer>();
-        cam.localRotation = Quaternion.Euler(30, 0, 0);   // down onto the bridge, 1.6 / tan 30° ahead
+        WeaponTests.Target(new Vector3(0, 1.6f, 4));   // not on the laser's layers: passed
+        WeaponTests.Target(new Vector3(0, 1.6f, 8)).gameObject.layer = Scenes.EnemyLayer;
         Host.Step(2);
-        Vector3 hit = new Vector3(0, 0, 1.6f * System.MathF.Sqrt(3));
+        Vector3 hit = new Vector3(0, 1.6f, 7.5f);
         Assert.True(Vector3.Distance(hit + (cam.position - hit) * 0.01f, point.transform.position) < 0.001f);
         Assert.Equal(point.transform.position, line.GetPosition(1));
         Assert.Equal(line.transform.position, line.GetPosition(0));

@@ -100,6 +100,8 @@ public class LegacyWeaponTests
         Host.Step(5);
         Assert.True(c.Anims[2].IsPlaying("shotgun_shot"));
         Program.Run("key Fire1 up");
+        Host.Step(20);   // no shots queued up while held play on after the idle
+        Assert.False(WeaponTests.Until(() => c.Anims[2].IsPlaying("shotgun_shot"), 150));
 
         Program.Run("click LegacyWeapon4");
         Host.Step(60);
@@ -141,6 +143,11 @@ public class LegacyWeaponTests
         Assert.Equal(roles.Select(r => (r == "shot" ? "shoot" : r) + ": pistol_" + r), weapon.strings.Skip(5));
         WeaponAnimationController.Instance.Shoot(true);
         Assert.True(anim.IsPlaying("pistol_shot"));
+        Host.RunSeconds(1.5f);   // held: the shot repeats until Shoot(false)
+        Assert.True(anim.IsPlaying("pistol_shot"));
+        WeaponAnimationController.Instance.Shoot(false);
+        Host.RunSeconds(1.5f);
+        Assert.False(anim.IsPlaying("pistol_shot"));
     }
 
     [Fact]
