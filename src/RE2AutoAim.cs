@@ -41,9 +41,8 @@ public class RE2AutoAim : MonoBehaviour {
     {
         Vector3 vecTarget = target.position - pivot.position;
 
-        // The angle is measured against world forward, not the pivot's own forward, so turning the
-        // pivot does not move the cone.
-        if (Vector3.Angle(vecTarget, Vector3.forward) < radius)
+        // The angle is measured against the pivot's own forward, so the cone turns with the pivot.
+        if (Vector3.Angle(vecTarget, pivot.forward) < radius)
             return true; else
             return false;
     }

@@ -54,6 +54,8 @@ public class WeaponTests
         Assert.Same(m.weapons[4], Equip(3));
         Assert.Equal(new[] { false, false, false, false, true }, Active(m));
         Assert.False(Scenes.Hud("MeleeButton").activeSelf);   // the rocket launcher has no melee
+        m.weapons.ForEach(w => w.useAble = false);
+        Assert.Same(m.weapons[4], Equip(0));   // none usable: the one in hand stays
     }
 
     [Fact]
@@ -75,6 +77,9 @@ public class WeaponTests
         // Tag Metal, Car layer, an enemy, anything else.
         Assert.Equal(new[] { Scenes.ImpactMetal, Scenes.ImpactMetal, Scenes.ImpactZombie, Scenes.ImpactOther },
             new[] { GameObject.Find("Barrel"), GameObject.Find("Body"), enemy, GameObject.Find("Crate") }.Select(g => m.GetImpact(g.transform)));
+        Host.LoadScene(Scenes.Arena);   // the save still pending: the arena's own loadout starts on its first weapon
+        Host.Step(30);
+        Assert.Same(RE2WeaponManager.instance.weapons[0], RE2WeaponManager.instance.currentWeapon);
     }
 
     [Fact]
@@ -131,6 +136,13 @@ public class WeaponTests
             Assert.Equal(front < 2.3f ? 980f : 1000f, target.health);
         }
         Assert.Equal(12, Ammo(gun)[0]);
+        PlayerTests.Press("Fire1");
+        Host.RunSeconds(0.35f);
+        Input.Hold("R", true);   // reload and melee in one frame: the melee cuts the reload off
+        PlayerTests.Press("F");
+        Input.Hold("R", false);
+        Host.RunSeconds(1.1f);
+        Assert.Equal(new[] { 11, 57 }, Ammo(gun));
     }
 
     [Fact]
@@ -190,6 +202,13 @@ public class WeaponTests
         Host.RunSeconds(0.6f);
         Assert.Same(m.weapons[0], m.currentWeapon);
         Assert.False(grenade.useAble);
+        m = Level();
+        grenade = Equip(3);
+        Equip(3);   // picked again while in hand: the previous weapon is the grenade itself
+        grenade.weaponSettings.CurrentBulletsCount = 0;
+        PlayerTests.Press("Fire1");
+        Host.RunSeconds(0.6f);
+        Assert.Same(m.weapons[4], m.currentWeapon);
     }
 
     [Fact]

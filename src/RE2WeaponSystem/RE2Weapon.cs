@@ -333,7 +333,7 @@ namespace RE2WeaponSystem
                     if (weaponSettings.CanReload)
                         State = RE2WeaponStates.Reloading;
                 }
-                if (InputManager.MeleeAttack)
+                if (InputManager.MeleeAttack && State == RE2WeaponStates.Idle)
                 {
                     State = RE2WeaponStates.Melee;
                 }

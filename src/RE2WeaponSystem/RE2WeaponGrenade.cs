@@ -40,8 +40,8 @@ public class RE2WeaponGrenade : RE2Weapon {
 			// Out of grenades: return to the previous weapon and disable this one.
 			if (weaponSettings.CurrentBulletsCount < 1)
 			{
-				RE2WeaponManager.instance.SwitchWeapon(RE2WeaponManager.instance.lastWeaponId);
 				this.useAble = false;
+				RE2WeaponManager.instance.SwitchWeapon(RE2WeaponManager.instance.lastWeaponId);
 			}
 		
 	}

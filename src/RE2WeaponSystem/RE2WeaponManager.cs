@@ -94,7 +94,7 @@ namespace RE2WeaponSystem
                 }
             }
 
-            if (RE2SaveManager.Instance && RE2SaveManager.Instance.hasGameToLoad)
+            if (RE2SaveManager.Instance && RE2SaveManager.Instance.hasGameToLoad && !ArenaController.Instance)
             {
                 SwitchWeapon(RE2SaveManager.Instance.savedState.weaponCurrentId);
             }
@@ -145,10 +145,12 @@ namespace RE2WeaponSystem
                 else
                 {
                     // An unusable weapon passes the request to the next index, wrapping from the
-                    // end back to 0, so the first usable weapon at or after id gets equipped.
+                    // end back to 0, so the first usable weapon at or after id gets equipped; with
+                    // none usable the current weapon stays.
                     int _id = id + 1;
                     if (_id >= weapons.Count) _id = 0;
-                    SwitchWeapon(_id);
+                    if (weapons.Exists(w => (bool)w && w.useAble))
+                        SwitchWeapon(_id);
                 }
             }
         }

@@ -15,6 +15,7 @@ namespace RE2WeaponSystem
             // A parent RE2Weapon must exist, or the subscription below fails.
             Weapon = GetComponentInParent<RE2Weapon>();
             Muzzle.SetActive(false);
+            Weapon.onShoot -= OnShootHandle;
             Weapon.onShoot += OnShootHandle;
         }
 
