@@ -90,9 +90,8 @@ public class BoneMonster : Zombie
 
     void UpdateAutoRegeneration()
     {
-        // Float modulo is rarely exactly zero, so regeneration of one hp happens only on the rare
-        // step where the time is an exact multiple of 2.
-        if (hp < maxHP && Time.timeSinceLevelLoad % 2 == 0)
+        // One hp is regenerated on the physics step in which the time passes a multiple of 2.
+        if (hp < maxHP && Time.timeSinceLevelLoad % 2 < Time.deltaTime)
         {
             ++hp;
         }

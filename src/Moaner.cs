@@ -28,13 +28,16 @@ public class Moaner : MonoBehaviour
         {
             if (Time.timeSinceLevelLoad > lastTimeMoan + delay)
             {
-                // A run moan is played, but the normal moan after it overwrites its timestamp, so
-                // the next delay counts from the normal moan.
+                // Between 0.25 and 0.5 a run moan is played instead of the normal one; the next
+                // delay counts from the played clip.
                 if (z.currentRandomValue > 0.25f && z.currentRandomValue < 0.5f)
                 {
                     lastTimeMoan = Time.timeSinceLevelLoad + Play(runMoans);
                 }
-                lastTimeMoan = Time.timeSinceLevelLoad + Play(moans);
+                else
+                {
+                    lastTimeMoan = Time.timeSinceLevelLoad + Play(moans);
+                }
             }
         }
 

@@ -26,6 +26,7 @@ public class NavMeshWalker : NPC
 	protected Vector3 lastWayPoint;
 	protected float aimRotation;
 	protected NavMeshPath nmPath;
+	protected Coroutine reachTarget;
 
 	protected Vector3 tmpVelocity;
 	protected Vector3 Velocity {
@@ -157,7 +158,7 @@ public class NavMeshWalker : NPC
 		// Only one ReachTarget runs at a time. A new call while moving just updates the
 		// destination and stop distance that the running loop reads.
 		if (!Moving) {
-			StartCoroutine(ReachTarget(Callback));
+			reachTarget = StartCoroutine(ReachTarget(Callback));
 		}
 	}
 
@@ -241,7 +242,9 @@ public class NavMeshWalker : NPC
 	}
 
 	protected void ForceStop() {
-		StopCoroutine("ReachTarget");
+		if (reachTarget != null) {
+			StopCoroutine(reachTarget);
+		}
 		Stop();
 	}
 

@@ -25,7 +25,8 @@ public class RE2EnemyCulling : MonoBehaviour
 
     void Update()
     {
-        CheckSelectedEnemies(FilterEnemies(RE2EnemyBase.Zombies));
+        if (cullEnemies)
+            CheckSelectedEnemies(FilterEnemies(RE2EnemyBase.Zombies));
     }
 
     List<RE2EnemyBase> FilterEnemies(List<RE2EnemyBase> enemies)

@@ -30,23 +30,21 @@ public class RE2EnemySounds : MonoBehaviour
 
     void Update()
     {
-        if (b.muted)
+        if (!b.muted && b.Alive && Time.timeSinceLevelLoad > lastTimeMoan + delay)
         {
-            return;
-        }
-        if (b.Alive && Time.timeSinceLevelLoad > lastTimeMoan + delay)
-        {
-            // The second assignment always overwrites the first, so the next delay is counted from
-            // the regular moan's length.
+            // Above 0.75 the run moan plays instead of the regular one; the next moan waits for the
+            // played clip's length plus delay.
             if (b.Controller.CurrentRandomValue > 0.75f)
             {
                 lastTimeMoan = Time.timeSinceLevelLoad + Play(runMoans);
             }
-            // The next moan waits for the clip length plus delay.
-            lastTimeMoan = Time.timeSinceLevelLoad + Play(moans);
+            else
+            {
+                lastTimeMoan = Time.timeSinceLevelLoad + Play(moans);
+            }
         }
 
-        if (!playerSpotedPlayed && b.Controller.IsTargetPlayer)
+        if (!b.muted && !playerSpotedPlayed && b.Controller.IsTargetPlayer)
         {
             // The spotted sound plays once per enemy.
             playerSpotedPlayed = true;

@@ -57,9 +57,9 @@ public class Spawn : MonoBehaviour {
 		// per physics step.
 		if (Vector3.Distance (transform.position, WeaponCotroller.Instance.transform.position) < radius) {
 			if (!spawn || zombieLeft <= 0) {
-				// Survival is won only when this zone's count is exactly 0 and no zombie is left
-				// alive.
-				if (survival == true && zombieLeft == 0 && (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) == 0) {
+				// Survival is won only when this zone's count is used up (0, or below after a manual
+				// spawn) and no zombie is left alive.
+				if (survival == true && zombieLeft <= 0 && (EnemyMode ? RE2EnemyBase.Zombies.Count : Zombie.zombies.Count) == 0) {
 					PlayerHealth.Instance.YouWinBitch ();
 					if (GUICTRL.Instance.game.State != GUIGame.GameStates.GameEnd)
 						GUICTRL.Instance.game.OnWin ();
@@ -99,7 +99,7 @@ public class Spawn : MonoBehaviour {
 		
 		if (autoTargetPlayer) {
 			// attack now
-			zE.transform.rotation = Quaternion.LookRotation (player.position - transform.position, Vector3.up);	
+			zE.transform.rotation = Quaternion.LookRotation (player.position - zE.transform.position, Vector3.up);	
 			// kill rotation on x, z , becasue we computing forward direction. Would be no need to do this if target was another zombie
 			zE.transform.rotation = Quaternion.Euler (0, zE.transform.eulerAngles.y, 0);	
 			// fix rotation
@@ -120,7 +120,7 @@ public class Spawn : MonoBehaviour {
 	
 		if (autoTargetPlayer) {
 			// attack now
-			zE.transform.rotation = Quaternion.LookRotation (player.position - transform.position, Vector3.up);	
+			zE.transform.rotation = Quaternion.LookRotation (player.position - zE.transform.position, Vector3.up);	
 			// kill rotation on x, z , becasue we computing forward direction. Would be no need to do this if target was another zombie
 			zE.transform.rotation = Quaternion.Euler (0, zE.transform.eulerAngles.y, 0);	
 			// fix rotation

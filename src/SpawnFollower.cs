@@ -11,14 +11,14 @@ public class SpawnFollower : Spawn
     protected override void OnSpawned(Zombie z)
     {
         zombie = z;
-        StartCoroutine(Follow());
+        StartCoroutine(Follow(z));
     }
 
     /// <summary>
     /// Sends the zombie to the first path point, and once within 3 units switches its target to the
     /// player.
     /// </summary>
-    public IEnumerator Follow()
+    public IEnumerator Follow(Zombie zombie)
     {
         zombie.target = path[0].transform;
         zombie.playerSpoted = false;

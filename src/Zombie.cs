@@ -174,13 +174,13 @@ public class Zombie : NavMeshWalker {
 			aimPoint = tForm.position;
 
 			// With root motion the animation sets the horizontal velocity; otherwise the body is
-			// pushed forward each frame at moveSpeed.
+			// pushed forward at moveSpeed each frame it is moving.
 			if(rma)
 			{
 				tmpVelocity.x = rmHndlr.deltaPosition.x;
 				tmpVelocity.z = rmHndlr.deltaPosition.z;
 			}
-			else
+			else if(Moving)
 			{
 				rb.MovePosition(this.transform.position + transform.forward * moveSpeed * Time.deltaTime);
 			}
@@ -398,12 +398,16 @@ public class Zombie : NavMeshWalker {
 		// Each half of the swing lasts 0.5/attackSpeed seconds, so attackSpeed 2 gives 0.25 s
 		// before damage and 0.25 s after.
 		yield return new WaitForSeconds(0.5f/attackSpeed);
-		Debugger.Inst.Log(String.Format("{0} take {1} damage from {2}",target.gameObject.name,damage,name));
-		if(ex)
+		// The hit lands only if the zombie still lives and the player is still in range.
+		if(alive && (target.position - tForm.position).magnitude < attackRange)
 		{
-			ex.Explode();
+			Debugger.Inst.Log(String.Format("{0} take {1} damage from {2}",target.gameObject.name,damage,name));
+			if(ex)
+			{
+				ex.Explode();
+			}
+			PlayerHealth.Instance.currentHealth -= damage;
 		}
-		PlayerHealth.Instance.currentHealth -= damage;
 		yield return new WaitForSeconds(0.5f/attackSpeed);
 		DoShit();
 		yield return null;

@@ -16,6 +16,7 @@ public class ZombiesSpawn : MonoBehaviour {
 	public List<DistanseToPlayer> SortedDistanseToSpawn;
 
 	bool spawned = false;
+	Coroutine spawning;
 
 	void Awake()
 	{
@@ -43,14 +44,14 @@ public class ZombiesSpawn : MonoBehaviour {
 	{
 
 		// Spawning goes on while fewer than 50 zombies are enabled.
-		if(Zombie.zombies.Count < 50 && spawned == false)
+		if(Zombie.zombies.Count < 50 && spawned == false && spawning == null)
 		{
 			Debug.Log("Spawn!");
-				StartCoroutine(SpawnNew());
+				spawning = StartCoroutine(SpawnNew());
 				if(Zombie.zombies.Count >= 50)
 				{
 					spawned = true;
-					StopCoroutine(SpawnNew());
+					StopCoroutine(spawning);
 				}
 		}
 	}
@@ -71,6 +72,7 @@ public class ZombiesSpawn : MonoBehaviour {
 			yield return null;
 		}
 
+		spawning = null;
 		yield return null;
 	}
 

@@ -57,6 +57,13 @@ public class EnemyTests
         Assert.InRange(NextHit(player, 3f) - first, 1.5f, 1.56f);   // the info's attackSpeed is the delay
         Host.RunSeconds(7.1f - Time.timeSinceLevelLoad);   // the first moan comes 3 s after a 0-4 s offset
         Assert.True(Played("zombie_moan") > 0);
+        RE2EnemySounds sounds = enemy.GetComponent<RE2EnemySounds>();
+        for (int i = 0; i < 300 && !sounds.currentSources.Exists(s => s && s.isPlaying); i++)
+            Host.Step();
+        enemy.muted = true;   // as the game end mutes enemies: their clips stop
+        Host.Step();
+        Assert.DoesNotContain(sounds.currentSources, s => s && s.isPlaying);
+        enemy.muted = false;
 
         enemy.TakeDamage(60);
         Assert.Equal(40, enemy.health);

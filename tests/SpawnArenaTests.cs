@@ -75,6 +75,7 @@ public class SpawnArenaTests
         Assert.Same(point.transform, zombie.target);
         Assert.False(zombie.playerSpoted);
         Assert.True(Vector3.Distance(zombie.transform.position, point.transform.position) < start - 3f);
+        follower.CreateZimbie(follower.transform.position);   // a second one before the first arrives
         Host.RunSeconds(8f);
         Assert.Same(player.transform, zombie.target);
         Assert.True(zombie.playerSpoted);
@@ -90,6 +91,8 @@ public class SpawnArenaTests
         zs.SortedDistanseToSpawn = new List<DistanseToPlayer>();
         Scenes.Wake(statics, zs.gameObject);
         Host.Step(12);
+        Assert.Equal(13, Zombie.zombies.Count);   // one a frame (two on the first), from one coroutine
+        Host.Step(40);
         Assert.Equal(50, Zombie.zombies.Count);
         Assert.Equal(3, zs.Spawns.Distinct().Count());
         Object.Destroy(Zombie.zombies[0].gameObject);
@@ -169,6 +172,10 @@ public class SpawnArenaTests
         Assert.False(far);
         Assert.True(near && unlisted);
         culling.onlyThem.Clear();
+        culling.cullEnemies = false;
+        Host.Step();
+        Assert.True(unlisted);   // switched off, it culls none
+        culling.cullEnemies = true;
         Host.Step();
         Assert.False(unlisted);
         Assert.True(near);
