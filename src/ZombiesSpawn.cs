@@ -76,6 +76,12 @@ public class ZombiesSpawn : MonoBehaviour {
 		yield return null;
 	}
 
+	void OnDisable()
+	{
+		// Deactivation stops the spawning coroutine, so the next Update may start it again.
+		spawning = null;
+	}
+
 	IEnumerator SortMass()
 	{
 		while(true)
