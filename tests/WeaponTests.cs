@@ -178,6 +178,14 @@ public class WeaponTests
         Assert.Equal(S.Reloading, shotgun.State);
         Assert.True(Until(() => shotgun.State == S.Idle, 150));
         Assert.Equal(new[] { 6, 26 }, Ammo(shotgun));
+        // Melee breaks a shell reload off too: no shell goes in during or after the swing.
+        for (int shot = 0; shot < 2; shot++) { PlayerTests.Press("Fire1"); Assert.True(Until(() => shotgun.State == S.Idle, 60)); }
+        PlayerTests.Press("R");
+        Assert.True(Until(() => Ammo(shotgun)[0] == 5, 150));
+        PlayerTests.Press("F");
+        Host.RunSeconds(2);
+        Assert.Equal(new[] { 5, 25 }, Ammo(shotgun));
+        Assert.Equal(S.Idle, shotgun.State);
     }
 
     [Fact]

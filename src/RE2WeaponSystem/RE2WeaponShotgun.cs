@@ -79,12 +79,15 @@ public class RE2WeaponShotgun : RE2Weapon {
 	}
 
 	/// <summary>
-	/// Fire with a shell in the clip breaks a shell-by-shell reload off into a shot.
+	/// Fire with a shell in the clip breaks a shell-by-shell reload off into a shot; a melee that
+	/// Update started out of the reload breaks it off too.
 	/// </summary>
 	protected override void PostUpdate()
 	{
 		if (oneShotReloadCoroutine != null && State == RE2WeaponStates.Reloading && InputManager.fire && weaponSettings.CanShoot)
 			State = RE2WeaponStates.Shoot;
+		if (State == RE2WeaponStates.Melee)
+			OnReloadInterupted();
 	}
 }
 }
