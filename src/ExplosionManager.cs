@@ -17,7 +17,7 @@ public class ExplosionManager : MonoBehaviour {
     if (!explosionPrefab) {
       return null;
     }
-    return Instantiate(explosionPrefab, position, Quaternion.identity) as GameObject;
+    return Instantiate(explosionPrefab, position, Quaternion.identity);
   }
 
   /// <summary>
@@ -27,7 +27,7 @@ public class ExplosionManager : MonoBehaviour {
     if (!flamePrefab) {
       return null;
     }
-    GameObject flame = Instantiate(flamePrefab, mount.position, mount.rotation) as GameObject;
+    GameObject flame = Instantiate(flamePrefab, mount.position, mount.rotation);
     flame.transform.SetParent(mount);
     return flame;
   }

@@ -15,6 +15,6 @@ public class ProjectileLauncher : MonoBehaviour
 
     public GameObject Shoot(GameObject prefab)
     {
-        return (GameObject)Instantiate(prefab, shootPoint.position, shootPoint.rotation);
+        return Instantiate(prefab, shootPoint.position, shootPoint.rotation);
     }
 }

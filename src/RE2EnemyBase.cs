@@ -74,7 +74,7 @@ public class RE2EnemyBase : MonoBehaviour {
 
     void Init()
     {
-        GameObject m = Instantiate(Info.modelPrefab, transform.position, transform.rotation) as GameObject;
+        GameObject m = Instantiate(Info.modelPrefab, transform.position, transform.rotation);
        m.transform.parent = transform;
         m.transform.localPosition = Vector3.zero;
         // This one model is shifted back by half a unit.

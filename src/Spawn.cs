@@ -93,7 +93,7 @@ public class Spawn : MonoBehaviour {
 		// The random offset stays on the XZ plane, up to ±randomRange on each axis.
 		pos += new Vector3 (Random.Range (-randomRange, randomRange), 0, Random.Range (-randomRange, randomRange));
 		pos = ProjectCoords (pos);
-		GameObject z = Instantiate (rootObj, pos, Quaternion.identity) as GameObject;
+		GameObject z = Instantiate (rootObj, pos, Quaternion.identity);
 		Zombie zE = z.GetComponent<Zombie> ();
 		zE.zombieInfo = infoList [Random.Range (0, infoList.Count)];
 		
@@ -114,7 +114,7 @@ public class Spawn : MonoBehaviour {
 		
 		pos += new Vector3 (Random.Range (-randomRange, randomRange), 0, Random.Range (-randomRange, randomRange));
 		pos = ProjectCoords (pos);
-		GameObject z = Instantiate (rootObj, pos, Quaternion.identity) as GameObject;
+		GameObject z = Instantiate (rootObj, pos, Quaternion.identity);
 		RE2EnemyBase zE = z.GetComponent<RE2EnemyBase> ();
 		zE.Info = infoList [Random.Range (0, infoList.Count)];
 	

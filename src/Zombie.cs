@@ -73,7 +73,7 @@ public class Zombie : NavMeshWalker {
 				Destroy(tForm.GetChild(i - 1).gameObject);
 			}
 			
-			GameObject gtmp = Instantiate(zombieInfo.modelPrefab) as GameObject; //adding zombie model to zombie prefab
+			GameObject gtmp = Instantiate(zombieInfo.modelPrefab); //adding zombie model to zombie prefab
 			gtmp.transform.parent = tForm;
 			gtmp.transform.localPosition = Vector3.zero;
 			gtmp.transform.localRotation = Quaternion.identity;

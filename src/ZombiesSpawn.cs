@@ -66,7 +66,7 @@ public class ZombiesSpawn : MonoBehaviour {
 			// Random horizontal offset inside the spawn point's SphereCollider radius plus 1; each
 			// spawn point needs a SphereCollider.
 			Vector3 pointSpawn = new Vector3(Random.Range(-10,11),0,Random.Range(-10,11)).normalized * Random.Range(0, Spawns[rand].GetComponent<SphereCollider>().radius+1);
-			GameObject preobj = Instantiate (Zombies,Spawns[rand].transform.position + pointSpawn, Spawns[rand].transform.rotation) as GameObject;
+			GameObject preobj = Instantiate (Zombies,Spawns[rand].transform.position + pointSpawn, Spawns[rand].transform.rotation);
 			countZombies++;
 			// Spawns at most one zombie per frame.
 			yield return null;

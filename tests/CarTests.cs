@@ -104,7 +104,7 @@ public class CarTests
         Program.Run("use Car");
         Input.SetAxis("Vertical", 1);
         Host.RunSeconds(1);
-        GameObject zombie = (GameObject)Object.Instantiate(Scenes.EnemyPrefab, car.transform.position + new Vector3(0, 0, 5), Quaternion.identity);
+        GameObject zombie = Object.Instantiate(Scenes.EnemyPrefab, car.transform.position + new Vector3(0, 0, 5), Quaternion.identity);
         Explosive barrel = GameObject.Find("Barrel").GetComponent<Explosive>();
         Host.RunSeconds(1);
         Input.SetAxis("Vertical", 0);

@@ -22,7 +22,7 @@ public class RE2WeaponGrenade : RE2Weapon {
 	protected override void OnShootEnd()
 	{
 			weaponSettings.Shoot();
-		RE2WeaponGrenadeFlying wpn = Instantiate(flyingPrefab) as RE2WeaponGrenadeFlying;
+		RE2WeaponGrenadeFlying wpn = Instantiate(flyingPrefab);
 		wpn.transform.position = spawner.position;
 		wpn.transform.rotation = spawner.rotation;
 			

@@ -29,7 +29,7 @@ namespace RE2WeaponSystem
         #region PrivateMethods
         private void LoadCurrentWeapons()
         {
-            if ((bool) RE2WeaponSystem.Instance)
+            if (RE2WeaponSystem.Instance)
             {
                 prefabs = new List<RE2Weapon>(RE2WeaponSystem.Instance.selectedWeapons);
             }
@@ -71,7 +71,7 @@ namespace RE2WeaponSystem
 
             for (int i = 0; i < prefabs.Count; i++)
             {
-                if ((bool)prefabs[i])
+                if (prefabs[i])
                 {
                     RE2Weapon _w = Instantiate(prefabs[i]);
                     _w.transform.position = transform.position;
@@ -136,7 +136,7 @@ namespace RE2WeaponSystem
         {
             // An id past the end of the list, or one pointing at a destroyed weapon, is ignored
             // and the current weapon stays equipped.
-            if (weapons.Count > id && (bool)weapons[id])
+            if (weapons.Count > id && weapons[id])
             {
                 if (weapons[id].useAble)
                 {
@@ -149,7 +149,7 @@ namespace RE2WeaponSystem
                     // none usable the current weapon stays.
                     int _id = id + 1;
                     if (_id >= weapons.Count) _id = 0;
-                    if (weapons.Exists(w => (bool)w && w.useAble))
+                    if (weapons.Exists(w => w && w.useAble))
                         SwitchWeapon(_id);
                 }
             }
@@ -165,7 +165,7 @@ namespace RE2WeaponSystem
             }
             else instance = this;
 
-            if ((bool)AmmoChooseLegacy.Instance)
+            if (AmmoChooseLegacy.Instance)
                 AmmoChooseLegacy.Instance.gameObject.SetActive(false);
         }
         private void CheckForDuplicates()

@@ -29,7 +29,7 @@ public class RE2WeaponRocketLauncher : RE2Weapon {
 		Debug.Log("Spawning rocket");
 		
 		weaponSettings.Shoot();
-		lastRocket = Instantiate(rocketPrefab) as RE2WeaponRocketLauncherRocket;
+		lastRocket = Instantiate(rocketPrefab);
 		lastRocket.transform.position = rocketMount.position;
 		lastRocket.transform.rotation = rocketMount.rotation;
 		
