@@ -22,11 +22,11 @@ public class AimKeepCovered : MonoBehaviour {
                // wakes.
                horizontalAxisTForm = GameObject.FindGameObjectWithTag("Player").transform;
                verticalAxisTForm = Camera.main.transform;
-               EventsAggregator.AutoAIM += ololo;
+               EventsAggregator.AutoAIM += ToggleAiming;
            }
 
            void OnDestroy() {
-               EventsAggregator.AutoAIM -= ololo;
+               EventsAggregator.AutoAIM -= ToggleAiming;
            }
 
     void Start () {
@@ -41,7 +41,7 @@ public class AimKeepCovered : MonoBehaviour {
 	        lerpValue = 0;
 	    }
 	}
-    void ololo() { aiming = !aiming; }
+    void ToggleAiming() { aiming = !aiming; }
 
     bool GetTarget(out Transform transform) {
         if (Zombie.zombies != null && Zombie.zombies.Count > 0) {

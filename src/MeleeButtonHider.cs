@@ -14,8 +14,8 @@ public class MeleeButtonHider : MonoBehaviour
         if (AmmoChooseLegacy.Instance)
         {
             // The button is hidden only for a melee-only weapon.
-            bool as1 = !AmmoChooseLegacy.Instance.ws[AmmoChooseLegacy.Instance.choosedAmmo].isMeleeWeaponOnly;
-            button.SetActive(as1);
+            bool showMeleeButton = !AmmoChooseLegacy.Instance.ws[AmmoChooseLegacy.Instance.choosedAmmo].isMeleeWeaponOnly;
+            button.SetActive(showMeleeButton);
         }
 
         // This runs after the legacy check, so when both systems exist, this one decides the

@@ -38,7 +38,7 @@ public class PlayerHealth : MonoBehaviour
 	Color alpha;
 	bool filled;
 	bool pulsed;
-	bool deathVaca;
+	bool deathDone;
 	bool gameOver;
 
 	public Text countKillsText;
@@ -194,9 +194,9 @@ public class PlayerHealth : MonoBehaviour
 			deathAnim = null;
 		}
 		Hands.SetActive (false);
-		if (!deathVaca)
+		if (!deathDone)
 		{
-			deathVaca = true;
+			deathDone = true;
 		}
 	}
 

@@ -23,12 +23,12 @@ namespace RE2Utility
         }
 
         /// <summary>
-        /// Integer Random.Range excludes its upper bound, so each axis falls in [-i, i-1]. For
-        /// example, i = 3 gives -3..2.
+        /// Integer Random.Range excludes its upper bound, so each axis falls in [-x, x-1]. For
+        /// example, x = 3 gives -3..2.
         /// </summary>
-        public static Vector3 RandomVector3(int i, int i2, int i3)
+        public static Vector3 RandomVector3(int x, int y, int z)
         {
-            return new Vector3(Random.Range(-i, i), Random.Range(-i2, i2), Random.Range(-i3, i3));
+            return new Vector3(Random.Range(-x, x), Random.Range(-y, y), Random.Range(-z, z));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace RE2WeaponSystem
         public int lastWeaponId;
 
         #region PrivateVariables
-        string[] govnoWeapons =
+        string[] ownOffsetWeapons =
         {
             "11.AK(Clone)"
         };
@@ -81,7 +81,7 @@ namespace RE2WeaponSystem
                     if (_w.name != "browning(Clone)" && _w.name != "benelli(Clone)")
                         _w.transform.localPosition = new Vector3(0.15f, 0, 0);
                     // Names matched here replace that offset.
-                    if (CheckForGovnoWeapon(_w.name))
+                    if (CheckForOwnOffsetWeapon(_w.name))
                     {
                         _w.transform.localPosition = new Vector3(0.18f, 0f, 0.13f);
                     }
@@ -105,12 +105,12 @@ namespace RE2WeaponSystem
             }
         }
 
-        private bool CheckForGovnoWeapon(string str)
+        private bool CheckForOwnOffsetWeapon(string str)
         {
-            for (int i = 0; i < govnoWeapons.Length; i++)
+            for (int i = 0; i < ownOffsetWeapons.Length; i++)
             {
                 // This is a substring match, so longer names containing an entry also match.
-                if(str.Contains(govnoWeapons[i])) return true;
+                if(str.Contains(ownOffsetWeapons[i])) return true;
             }
 
             return false;
