@@ -1,4 +1,4 @@
-// Jobs 22-23: enemies and the bone monster, spawned in the example's level through its spawner.
+// Enemies and the bone monster, spawned in the example's level through its spawner.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

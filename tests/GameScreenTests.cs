@@ -1,4 +1,4 @@
-// Jobs 8-9: pause and end; restart, menu and next level, driven through the example's level scene.
+// Pause and end; restart, menu and next level, driven through the example's level scene.
 using System.Linq;
 using RE2WeaponSystem;
 using UnityEngine;

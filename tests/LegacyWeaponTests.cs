@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 19-21: the legacy weapons (pistol, mp5, shotgun, rifle, crowbar) on the player of the example's legacy level.
+// The legacy weapons (pistol, mp5, shotgun, rifle, crowbar) on the player of the example's legacy level.
 public class LegacyWeaponTests
 {
     static AmmoChooseLegacy Level() { PlayerTests.Level(true); return AmmoChooseLegacy.Instance; }

@@ -1,4 +1,4 @@
-// Jobs 24-25: legacy zombies and the legacy bone monster. The example's scenes hold none, so they are placed in
+// Legacy zombies and the legacy bone monster. The example's scenes hold none, so they are placed in
 // its level (with the auto-aim list a legacy level has) from the enemies helper's prefabs.
 using UnityEngine;
 using Xunit;

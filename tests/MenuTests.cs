@@ -1,4 +1,4 @@
-// Jobs 1-7: screens and menu, driven through the example's menu scene.
+// Screens and menu, driven through the example's menu scene.
 using System.Linq;
 using RE2WeaponSystem;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-11: the player in the example's campaign level (the bridge, the player at the origin facing +z).
+// The player in the example's campaign level (the bridge, the player at the origin facing +z).
 public class PlayerTests
 {
     internal static PlayerHealth Level(bool legacy = false)

@@ -1,4 +1,4 @@
-// Jobs 26-28: spawners (the level's; a follower and ZombiesSpawn placed in it), arena waves and HUD, culling
+// Spawners (the level's; a follower and ZombiesSpawn placed in it), arena waves and HUD, culling
 // and the companion (the example's arena).
 using System.Collections.Generic;
 using System.Linq;

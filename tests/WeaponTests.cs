@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using S = RE2WeaponSystem.RE2Weapon.RE2WeaponStates;
 
-// Jobs 12-18: the current weapon system in the example's level (camera at (0, 1.6, 0) looking along +z) and arena.
+// The current weapon system in the example's level (camera at (0, 1.6, 0) looking along +z) and arena.
 public class WeaponTests
 {
     static RE2WeaponManager Level() { PlayerTests.Level(); return RE2WeaponManager.instance; }
