@@ -180,8 +180,9 @@ public class RE2Car : MonoBehaviour {
         PlayerHealth.Instance.gameObject.SetActive(true);
 
         PlayerHealth.Instance.transform.SetParent(null);
-        PlayerHealth.Instance.transform.position = GetMountPoint().position;
-        PlayerHealth.Instance.transform.rotation = GetMountPoint().rotation;
+        Transform mountOut = GetMountPoint();
+        PlayerHealth.Instance.transform.position = mountOut.position;
+        PlayerHealth.Instance.transform.rotation = mountOut.rotation;
         // Keeps only the yaw so the player stands upright even if the car is tilted.
         PlayerHealth.Instance.transform.rotation = Quaternion.Euler(0, PlayerHealth.Instance.transform.eulerAngles.y, 0);
 

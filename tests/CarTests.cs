@@ -54,6 +54,7 @@ public class CarTests
         Input.SetAxis("Vertical", 0);
         Input.SetAxis("Horizontal", 0);
         AudioSource.Played.Clear();
+        new GameObject("Blocker").AddComponent<BoxCollider>().transform.position = car.mountOuts[1].transform.position;   // the right door is blocked
         Program.Run("key E down");
         Program.Run("key E up");
         Assert.Null(RE2Car.currentCar);
